@@ -1,0 +1,8 @@
+namespace NGConfigTabApp
+{
+    using System.Windows;
+
+    public partial class App : Application
+    {
+    }
+}

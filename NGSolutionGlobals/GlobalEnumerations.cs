@@ -1,0 +1,6 @@
+namespace NGSolutionGlobals
+{
+    public static class GlobalEnumerations
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Tests
+{
+    using Xunit;
+
+    public class SmokeTests
+    {
+        [Fact]
+        public void Placeholder()
+        {
+            Assert.NotNull(typeof(NGSolutionGlobals.GlobalEnumerations));
+        }
+    }
+}
