@@ -12,7 +12,7 @@ using System.IO;
 
 using NGApplicationManager;
 using NGSolutionGlobals;
-using NGSolutionGlobals.GlobalEnumerations;
+using static NGSolutionGlobals.GlobalEnumerations;
 using NGSolutionGlobals.Languages;
 using NGDialogs;
 using NGHelp;

@@ -8,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Collections.Generic;
 using NGSolutionGlobals;
-using NGSolutionGlobals.GlobalEnumerations;
+using static NGSolutionGlobals.GlobalEnumerations;
 using NGApplicationManager;
 using NGDialogs;
 using NGConfigTabContent.Properties;

@@ -14,7 +14,7 @@ namespace NGConfigTabContent
     using NGDialogs;
     using NGHelp;
     using NGSolutionGlobals;
-    using NGSolutionGlobals.GlobalEnumerations;
+    using static NGSolutionGlobals.GlobalEnumerations;
     using NGScannerCommunication;
     using NGConfigTabContent.Properties;
     
