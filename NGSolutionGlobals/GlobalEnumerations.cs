@@ -5,7 +5,7 @@ namespace NGSolutionGlobals
         public enum ADFReturnCodes
         {
             Success, InvalidData, CannotExceedMemory, CannotExceedTotalRuleMemory, CannotExceedActionMemory, Memory_Full,
-            Incompatible_Rule,
+            Incompatible_Rule, IO_Error,
         }
 
         public enum CheckForUpdatesType
@@ -146,7 +146,7 @@ namespace NGSolutionGlobals
 
         public enum MDFReturnCodes
         {
-            MEMORY_EXCEEDED, OK,
+            MEMORY_EXCEEDED, OK, INVALID_VALUE,
         }
 
         public enum MessageActionType
@@ -189,7 +189,7 @@ namespace NGSolutionGlobals
 
         public enum NGItemTypes
         {
-            ParameterGroup, NGParameterGroup, Parameter,
+            ParameterGroup, NGParameterGroup = ParameterGroup, Parameter,
         }
 
         public enum NGPluginTypes

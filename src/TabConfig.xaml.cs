@@ -838,8 +838,8 @@ namespace NGConfigTabContent
         }
 
         /// <summary>
-        /// The close request is raised only when IsSaved is true. Otherwise a message box is shown
-        /// and the tab stays open.
+        /// The close request is raised when IsSaved is true, or when the user answers Yes to the
+        /// unsaved-data question.
         /// </summary>
         public void CloseConfigurationTab()
         {
@@ -850,7 +850,8 @@ namespace NGConfigTabContent
             }
             else
             {
-                MessageBox.Show("Data not saved,,,do you want to exit?");
+                if (MessageBox.Show("Data not saved,,,do you want to exit?", "", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                    this.RaiseEvent(new RoutedEventArgs(TabCloseRequestedEvent, this.TabGUID));
             }
         }
 
