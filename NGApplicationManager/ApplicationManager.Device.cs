@@ -34,8 +34,9 @@ namespace NGApplicationManager
         }
 
         /// <summary>
-        /// Reads a connected scanner (USB, or serial: SPCIScanner is one too): its plug-in by model and firmware with the device's values
-        /// applied. State: DeviceNotFound (device gone or no plug-in of the model),
+        /// Reads a connected scanner (USB, or serial: SPCIScanner is one too): its plug-in by model
+        /// and firmware with the device's values applied. State: DeviceNotFound (device gone or no
+        /// plug-in of the model),
         /// InvalidConfiguration (no plug-in of the device's firmware), ScannedDeviceUnlicensed (as
         /// the device reports it; its values are then not read), InvalidWithNewerConfigurationData
         /// (values the plug-in does not know), else Valid. Cables the plug-in does not know are put

@@ -16,8 +16,9 @@ namespace NGDialogs
     ///   overrides it), a short status line in tbkStatus;
     /// - the OK/Cancel row is spButtons (btnOK, btnCancel): set OkResult to a function giving the
     ///   object that OK returns (ReturnDataObject, with DialogResult true); returning null keeps
-    ///   the window open. Cancel closes with ReturnDataObject null. A mode with its own buttons
-    ///   collapses spButtons and calls CloseWithResult(result) or Close();
+    ///   the window open; without OkResult OK just closes. Cancel closes with ReturnDataObject
+    ///   null. A mode with its own buttons collapses spButtons and calls CloseWithResult(result)
+    ///   or Close();
     /// - the objects given to SetDialogDisplayType/SetReportDialogDisplayType are also kept in
     ///   DisplayData and DisplayData2 (for SelectActions: the action or null, and the rule).
     /// </summary>
@@ -41,9 +42,7 @@ namespace NGDialogs
         }
 
         /// <summary>What the dialog gives back: null when cancelled.</summary>
-        public object ReturnDataObject { get; set; }
-
-        public LoadDialogType DialogType { get; private set; }
+        public object ReturnDataObject { get; private set; }
 
         partial void ShowReport(LoadDialogType type, Scanner scanner, object data);
         partial void ShowLoadToScanner(LoadDialogType type, object data);
@@ -57,7 +56,6 @@ namespace NGDialogs
 
         public void SetDialogDisplayType(LoadDialogType type, object data, object data2)
         {
-            DialogType = type;
             DisplayData = data;
             DisplayData2 = data2;
             switch (type)
@@ -126,8 +124,9 @@ namespace NGDialogs
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            object result = OkResult == null ? string.Empty : OkResult();
-            if (result != null)
+            if (OkResult == null)
+                DialogResult = true;
+            else if (OkResult() is object result)
                 CloseWithResult(result);
         }
 

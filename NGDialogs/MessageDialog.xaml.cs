@@ -151,8 +151,6 @@ namespace NGDialogs
 
         public MessageActionType ActionType { get; private set; }
 
-        public MessageDialogType DialogType { get; private set; }
-
         public void SetMessageDialogType(MessageDialogType type)
         {
             SetMessageDialogType(type, null, null);
@@ -170,7 +168,6 @@ namespace NGDialogs
 
         public void SetMessageDialogType(MessageDialogType type, object data, object data2)
         {
-            DialogType = type;
             string[] message = Messages[type];
             string first = Describe(data), second = Describe(data2);
             Title = string.Format(message[0], first, second);

@@ -14,7 +14,7 @@ namespace XCodersSpinnerControl
     public class Spinner : UserControl
     {
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(Spinner),
-            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged, CoerceValue));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged, CoerceRange));
 
         private readonly TextBox _Text = new TextBox { MinWidth = 40, VerticalContentAlignment = VerticalAlignment.Center };
         private double _UpperRange = 100, _LowerRange, _Increment = 1;
@@ -80,7 +80,7 @@ namespace XCodersSpinnerControl
             _Text.Text = Value.ToString(_Increment < 1 ? "0.0" : "0", CultureInfo.CurrentCulture);
         }
 
-        private static object CoerceValue(DependencyObject d, object value)
+        private static object CoerceRange(DependencyObject d, object value)
         {
             Spinner spinner = (Spinner)d;
             return Math.Max(spinner._LowerRange, Math.Min(spinner._UpperRange, Math.Round((double)value, 1)));
