@@ -3,6 +3,7 @@
 namespace NGApplicationManager
 {
     using System;
+    using System.Buffers.Binary;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.IO;
@@ -152,7 +153,7 @@ namespace NGApplicationManager
                 else
                     texts.Add(entry);
             }
-            BarcodeWriterPixelData writer = new BarcodeWriterPixelData { Format = format, Options = { Height = type.Value >= 2 ? 0 : 80, Margin = 10 } };
+            BarcodeWriterPixelData writer = new BarcodeWriterPixelData { Format = format, Options = { Width = 600, Height = type.Value >= 2 ? 300 : 120, Margin = 10 } };
             return texts.Select(t => new ProgrammingBarcode { BarcodeType = type.Key, Text = t, Image = writer.Write(t) }).ToList();
         }
 
@@ -162,8 +163,8 @@ namespace NGApplicationManager
             MemoryStream png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
             byte[] header = new byte[13];
-            System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(header, image.Width);
-            System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), image.Height);
+            BinaryPrimitives.WriteInt32BigEndian(header, image.Width);
+            BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), image.Height);
             header[8] = 8;
             WritePngChunk(png, "IHDR", header);
             MemoryStream data = new MemoryStream();
@@ -190,10 +191,10 @@ namespace NGApplicationManager
                     crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
             }
             byte[] number = new byte[4];
-            System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(number, data.Length);
+            BinaryPrimitives.WriteInt32BigEndian(number, data.Length);
             png.Write(number);
             png.Write(chunk);
-            System.Buffers.Binary.BinaryPrimitives.WriteUInt32BigEndian(number, ~crc);
+            BinaryPrimitives.WriteUInt32BigEndian(number, ~crc);
             png.Write(number);
         }
 

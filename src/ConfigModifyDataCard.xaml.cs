@@ -13,7 +13,6 @@ using System.IO;
 using NGApplicationManager;
 using NGSolutionGlobals;
 using static NGSolutionGlobals.GlobalEnumerations;
-using NGSolutionGlobals.Languages;
 using NGDialogs;
 using NGHelp;
 using NGCompositeControls;
@@ -621,15 +620,20 @@ namespace NGConfigTabContent
         private void UpdateMemoryIndicator()
         {
             if (_CurrectRule != null)   // Prevent Slection changed firing before rule loads
+            {
+                pbMDMemoryCardCriteria.Value = _CurrectRule.CriteriaMemoryUtilizedPercentage;
+                pbMDMemoryCardAction.Value = _CurrectRule.ActionMemoryUtilizedPercentage;
+                tbkMDMemoryCardMemory.Text = (cmbRuleMemory.SelectedIndex == 0 ? _CurrectRule.CriteriaMemory - _CurrectRule.CriteriaMemoryUsed : _CurrectRule.ActionMemory - _CurrectRule.ActionMemoryUsed).ToString();
                 if (cmbRuleMemory.SelectedIndex == 0)
             {
-                if (_CurrectRule.ActionMemoryUtilizedPercentage > pbMDMemoryCardAction.CriticalPoint)
+                if (_CurrectRule.CriteriaMemoryUtilizedPercentage > pbMDMemoryCardCriteria.CriticalPoint)
                     tbkMemoryLow.Visibility = Visibility.Visible;
                 else
                     tbkMemoryLow.Visibility = Visibility.Collapsed;
             }
             else
-                tbkMemoryLow.Visibility = (_CurrectRule.CriteriaMemoryUtilizedPercentage > pbMDMemoryCardCriteria.CriticalPoint) ? Visibility.Visible: Visibility.Collapsed;
+                tbkMemoryLow.Visibility = (_CurrectRule.ActionMemoryUtilizedPercentage > pbMDMemoryCardAction.CriticalPoint) ? Visibility.Visible: Visibility.Collapsed;
+            }
         }
 
         private void txtRuleName_TextChanged(object sender, TextChangedEventArgs e)

@@ -145,6 +145,7 @@ namespace NGConfigTabContent
             if (GlobalScanner.ADFParameterCat != null)
             {
                 this.GlobalScanner = GlobalScanner;
+                this.ucNavigationMenu.Mode = GlobalEnumerations.ModifyDataMode.AdvancedADFView;
                 // Nothing is assigned when ADFParameterCat is null, so the control keeps any
                 // previous scanner and data context.
                 this.LayoutRoot.DataContext = GlobalScanner.ADFParameterCat;
@@ -595,6 +596,7 @@ namespace NGConfigTabContent
                         this.ucConfigModifyDataCardOrganiser.CreateNewDataCard(RuleToAdd, comboRuleList.Items.Count);
                         CardCount++;
                         comboRuleList.SelectedIndex = comboRuleList.Items.Count - 1;
+                        ucNavigationMenu.SetADFRuleCount(this.GlobalScanner.ADFParameterCat);
 
                         break;
                     case GlobalEnumerations.ADFReturnCodes.Memory_Full:

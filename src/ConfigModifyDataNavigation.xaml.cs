@@ -5,7 +5,6 @@ using NGApplicationManager;
 using NGConfigTabContent.Properties;
 using NGDialogs;
 using NGSolutionGlobals;
-using NGSolutionGlobals.ApplicationSettings;
 using FrameworkElement = System.Windows.FrameworkElement;
 using MessageBox = System.Windows.MessageBox;
 using UserControl = System.Windows.Controls.UserControl;

@@ -23,8 +23,8 @@ namespace NGConfigTabContent
         public enum ViewState { LEADING_SCREENS, CONFIG_DEF, LEADING_SCREENS_USB, ADF_FORMATTING_LIBRARY, DISCOVERED_SCANNER_LIST, LEADING_SCREENS_NO_PLUGINS}
 
         /// <summary>
-        /// Defaults to LEADING_SCREENS, but the callback runs only on a change, so the XAML
-        /// starting visibility holds until the first different value is set.
+        /// Defaults to LEADING_SCREENS; the constructor applies it, since the callback runs only on
+        /// a change.
         /// </summary>
         public static readonly DependencyProperty CurrentViewProperty =
             DependencyProperty.Register("CurrentView", typeof(ViewState), typeof(ConfigTabMenu),
@@ -106,6 +106,7 @@ namespace NGConfigTabContent
         public ConfigTabMenu()
         {
             InitializeComponent();
+            CurrentViewPropertyChanged(this, new DependencyPropertyChangedEventArgs());
         }
     #endregion
 

@@ -408,7 +408,7 @@ namespace NGConfigTabContent
                 // Config options edited on the main config-options screen are written here. Edits
                 // from the search bar are written in SyncWithSearchBar instead, so a value is
                 // written only once.
-                if ((ConfigView == GlobalEnumerations.ConfigurationGenericActions.CONFIG_OPTIONS) && !IsFromSearchBar)
+                if ((CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.CONFIG_OPTIONS) && !IsFromSearchBar)
                 {
                     if (DOMScannerObj.ConfigOptionsDictionary.ContainsKey(nodeUIArgs.ParamID))
                     {
@@ -1247,7 +1247,7 @@ namespace NGConfigTabContent
                         DOMScannerObj.ClearScriptingCapabilities(GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_MDF);
                         SetModifyDataMDFMode();
                         UpdateLandingPageStates();
-                        Mouse.OverrideCursor = Cursors.Arrow;
+                        Mouse.OverrideCursor = null;
                     }
                     break;
 
@@ -1285,7 +1285,7 @@ namespace NGConfigTabContent
                         // Entering UDI parsing resets preferred-symbol settings that are not at
                         // default.
                         ClearPreferredSymbolSettings();
-                        Mouse.OverrideCursor = Cursors.Arrow;
+                        Mouse.OverrideCursor = null;
                     }
                     break;
 
@@ -1394,7 +1394,7 @@ namespace NGConfigTabContent
                             DLContent.ucDLParsing.UnregisterEvents();
                         }
                         UndoChanges();
-                        DLContent = null;
+                        ClearAdvancedSettings(GlobalEnumerations.ConfigurationGenericActions.DL_DATA_FORMATTER);
 
                         RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions.CONFIG_DISCARD_MODIFICATION);
                         break;
@@ -1405,7 +1405,7 @@ namespace NGConfigTabContent
                             DLContent.ucDLParsing.UnregisterEvents();
                         }
                         UndoChanges();
-                        DLContent = null;
+                        ClearAdvancedSettings(GlobalEnumerations.ConfigurationGenericActions.DL_DATA_FORMATTER);
 
                         RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions.CONFIG_DISCARD_MODIFICATION);
                         break;
@@ -1418,7 +1418,7 @@ namespace NGConfigTabContent
                         if (null != DLContent)
                         {
                             DLContent.ucDLParsing.UnregisterEvents();
-                            DLContent = null;
+                            ClearAdvancedSettings(GlobalEnumerations.ConfigurationGenericActions.DL_DATA_FORMATTER);
                         }
                         RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions.CONFIG_SAVE_MODIFICATION);
                         break;
@@ -1431,7 +1431,7 @@ namespace NGConfigTabContent
                         if (null != DLContent)
                         {
                             DLContent.ucDLParsing.UnregisterEvents();
-                            DLContent = null;
+                            ClearAdvancedSettings(GlobalEnumerations.ConfigurationGenericActions.DL_DATA_FORMATTER);
                         }
                         RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions.CONFIG_SAVE_MODIFICATION);
                         break;

@@ -47,6 +47,7 @@ namespace NGConfigTabContent
 		public DataFormattinLibrary()
 		{
 			InitializeComponent();
+			ucConfigTabMenu.CurrentView = ConfigTabMenu.ViewState.ADF_FORMATTING_LIBRARY;
 			this.CreateBinder();
 			this.GenerateEventHandlers();
 		}
@@ -198,8 +199,7 @@ namespace NGConfigTabContent
 				}
 				// After an import, the list is rebuilt from the manager instead of using
 				// lReturnRuleList.
-				this._RuleLibraryData.Clear();
-				CreateBinder();
+				RefreshADFLibrary();
 			}
 		}
 
@@ -382,18 +382,23 @@ namespace NGConfigTabContent
 			switch (ErrorCode)
 			{
 			case IOReturnCodes.Directory_DoesNotExist:
+			case IOReturnCodes.ADF_Library_Save_Dir_DOES_NOT_EXIST:
 				dlg.SetMessageDialogType(MessageDialogType.ADFRuleFIleIO_Directory_DoesNotExist, Category);
 				break;
 			case IOReturnCodes.File_DoesNotExist:
+			case IOReturnCodes.ADF_Library_Save_File_DOES_NOT_EXIST:
 				dlg.SetMessageDialogType(MessageDialogType.ADFRuleFIleIO_File_DoesNotExist, Category);
 				break;
 			case IOReturnCodes.UserError:
 				dlg.SetMessageDialogType(MessageDialogType.ADFRuleFIleIO_UserError, Category);
 				break;
 			case IOReturnCodes.IoError:
+			case IOReturnCodes.ADF_Library_Save_Io_Error:
 				dlg.SetMessageDialogType(MessageDialogType.ADFRuleFIleIO_IoError, Category);
 				break;
 			case IOReturnCodes.DirectoryAccessError:
+			case IOReturnCodes.ADF_Library_Save_Dir_Access_Error:
+			case IOReturnCodes.ADF_Library_Save_File_Access_Error:
 				dlg.SetMessageDialogType(MessageDialogType.ADFRuleFIleIO_DirectoryAccessError, Category);
 				break;
 			case IOReturnCodes.OK: return;
@@ -492,6 +497,8 @@ namespace NGConfigTabContent
 			
 			ApplicationManager.GetManager().GetADFLibrary(out lADFRuleData);
 			this._RuleLibraryData.Clear();
+			this._RuleLeaving = null;
+			this._IndexLeaving = -1;
 
 			foreach (ADFRule rule in lADFRuleData.Values)
 			{
@@ -586,6 +593,7 @@ namespace NGConfigTabContent
 				lsRules.SelectedIndex = -1;
 				this._RuleLeaving = null;
 				this._RuleUndoBackup = null;
+				this._IndexLeaving = -1;
 			}
 			if (this._RuleLibraryData.Count == 0)
 			{

@@ -25,7 +25,7 @@ namespace NGConfigTabContent {
         
         private void CreateBinder() {
             Dictionary<int, ADFRule> ruleLibrary = new Dictionary<int, ADFRule>();
-            ApplicationManager.GetManager().GetADFLibrary(ref ruleLibrary);
+            ApplicationManager.GetManager().GetADFLibrary(out ruleLibrary);
             foreach (ADFRule rule in ruleLibrary.Values) {
                 _RuleLibraryData.Add(rule);
             }

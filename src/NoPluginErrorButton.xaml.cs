@@ -64,8 +64,8 @@ namespace NGConfigTabContent
 
             cfuinfo.UpdateType = GlobalEnumerations.CheckForUpdatesType.PLUGINVERSION_ONLY;
             // Only the newest version of this plugin is offered, matching the PLUGINVERSION_ONLY
-            // type.
-            cfuinfo.PluginVersion = _CurrentPlugin.LatestPlugIn;
+            // type; with none installed, the newest known one.
+            cfuinfo.PluginVersion = _CurrentPlugin.LatestPlugIn ?? System.Linq.Enumerable.Last(_CurrentPlugin.ScannerPlugInVersionList.Values);
 
             // Check If C4U is already running
             // If Scanner is already being Loaded through C4U dialog, Skip this Event.

@@ -361,10 +361,8 @@ namespace NGConfigTabContent
                 }
                 catch
                 {
-                    // Marks the tab as saved after any failure in a menu action. This keeps the
-                    // unsaved state from blocking the close path, which only raises the close
-                    // request when IsSaved is true.
-                    this._IsSaved = true; // prevent further crash;
+                    // A failure leaves the saved state as it was; the close path asks before
+                    // closing unsaved data.
                     this.ShowApplicationError();
                 }
             }
@@ -417,8 +415,8 @@ namespace NGConfigTabContent
             else
             {
               // Before loading to the scanner, the user is asked to save only if there are unsaved
-              // changes and at least one valid MDF rule set. If the prompt is skipped,
-              // IsConfigSavedEarlier keeps whatever value an earlier call left in it.
+              // changes and at least one valid MDF rule set. A save from the prompt marks the tab
+              // saved only when it succeeds.
               if (!IsSaved &&isValidMdfRulesAvailable())
                     IsConfigSavedEarlier=ShowSaveMDFConfigMsg();
                 SaveNameAndNotes();
@@ -427,9 +425,6 @@ namespace NGConfigTabContent
                 if (ConfigModifyContentScreen != null)
                     ConfigModifyContentScreen.UpdateRuleView();
                 ClearConfigurationStack(false);
-                // This runs last because the load steps above can change the saved state. The flag
-                // is then set to the answer given in the MDF prompt.
-                IsSaved = IsConfigSavedEarlier;
             }
         }
 
@@ -900,8 +895,9 @@ namespace NGConfigTabContent
         }
 
         /// <summary>
-        /// Back follows a fixed order of screens: the summary goes back to the model list, modify
-        /// goes back to the summary, and the start screen closes the tab.
+        /// Back follows a fixed order of screens: the summary goes back to the model list (to the
+        /// start when no family was chosen), modify goes back to the summary, and the start screen
+        /// closes the tab.
         /// </summary>
         private void BackButton_Clicked()
         {
@@ -925,7 +921,7 @@ namespace NGConfigTabContent
                     break;
                     
                 case ScreenType.ConfigSummaryStart:
-                    CurrentView = ScreenType.SelectPlugin;
+                    CurrentView = CurrentFamily == null ? ScreenType.SelectPluginStart : ScreenType.SelectPlugin;
                     break;
 
                 case ScreenType.ConfigModify:
@@ -1146,7 +1142,7 @@ namespace NGConfigTabContent
                     this.ShowSelectPluginScreen();
                     // With zero plugins found, the menu shows the no-plugins state that the
                     // refresh action checks for.
-                    this.ucConfigTabMenu.CurrentView = this.SelectPluginScreen.PluginCount == 0 ? ConfigTabMenu.ViewState.LEADING_SCREENS_NO_PLUGINS : ConfigTabMenu.ViewState.LEADING_SCREENS;
+                    this.ucConfigTabMenu.CurrentView = this.SelectPluginScreen.PluginCount == 0 ? ConfigTabMenu.ViewState.LEADING_SCREENS_NO_PLUGINS : ConfigTabMenu.ViewState.LEADING_SCREENS_USB;
                     break;
             }
         }
@@ -1532,8 +1528,14 @@ namespace NGConfigTabContent
         /// </summary>
         private void ShowConfigStartScreen()
         {
-            // The summary screen is built once per tab with the plugin and scanner object that
-            // exist at that moment. Later calls reuse it.
+            // The summary screen is built for the current scanner object; a summary of an earlier
+            // one is removed first.
+            if (this.ConfigSummaryScreen != null && this.ConfigSummaryScreen.Scanner != DOMScannerObj)
+            {
+                this.grdConfigUserController.Children.Remove(this.ConfigSummaryScreen);
+                this.LoadedScreens.Remove(ScreenType.ConfigSummaryStart);
+                this.ConfigSummaryScreen = null;
+            }
             if (this.ConfigSummaryScreen == null)
                 this.ConfigSummaryScreen = new ConfigStart(ref DOMPlugin, ref DOMScannerObj);
             if (CurrentModel != null)

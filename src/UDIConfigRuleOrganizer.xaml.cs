@@ -216,6 +216,7 @@ namespace NGConfigTabContent
                 // Runs after every change. Any result other than NoError means the rule no longer
                 // fits in scanner memory.
                 var retCode = DOMScannerObj.UdiParameterCat.RefreshMemory();
+                RaiseDynamicRoutedEvent();
 
                 if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
                 {
@@ -258,11 +259,11 @@ namespace NGConfigTabContent
                     {
                         ShowPopupMemoryFull();
 
-                        // A field added past the memory limit is removed again by its Index. That
-                        // removal re-enters this handler as a Remove.
+                        // A field added past the memory limit is removed again. That removal
+                        // re-enters this handler as a Remove.
                         if (addedField != null)
                         {
-                            selecedFields.RemoveAt(addedField.Index);
+                            selecedFields.Remove(addedField);
                         }
                     }
                 }
