@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using NGSolutionGlobals;
 using static NGSolutionGlobals.GlobalEnumerations;
 
@@ -12,17 +13,6 @@ namespace NGDialogs
     /// <summary>The modes the data-formatting editors open: action choice, trigger barcode, DL and UDI rule reports.</summary>
     public partial class ConfigPopupDialog
     {
-        /// <summary>Code 128 symbol widths (bar, space, ...) of values 0-105; the stop symbol follows.</summary>
-        private const string Code128Widths =
-            "212222222122222221121223121322131222122213122312132212221213221312231212112232122132122231113222123122123221223211221132" +
-            "221231213212223112312131311222321122321221312212322112322211212123212321232121111323131123131321112313132113132311211313" +
-            "231113231311112133112331132131113123113321133121313121211331231131213113213311213131311123311321331121312113312311332111" +
-            "314111221411431111111224111422121124121421141122141221112214112412122114122411142112142211241211221114413111241112134111" +
-            "111242121142121241114212124112124211411212421112421211212141214121412121111143111341131141114113114311411113411311113141" +
-            "114131311141411131211412211214211232";
-        private const string Code128Stop = "2331112";
-        private const int Code128StartB = 104;
-
         partial void ShowDataFormattingMode(LoadDialogType type, Scanner scanner, object data)
         {
             switch (type)
@@ -92,29 +82,12 @@ namespace NGDialogs
                 tbkStatus.Text = "The string holds characters a barcode cannot carry.";
                 return;
             }
-            StackPanel bars = new StackPanel { Orientation = Orientation.Horizontal, Height = 80, Margin = new Thickness(20), Background = Brushes.White };
-            bool bar = true;
-            foreach (char width in Code128Modules(text))
-            {
-                bars.Children.Add(new System.Windows.Shapes.Rectangle { Width = 2 * (width - '0'), Fill = bar ? Brushes.Black : Brushes.White });
-                bar = !bar;
-            }
+            ZXing.Rendering.PixelData code = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = { Width = 300, Height = 80, Margin = 10 } }.Write(text);
+            Image bars = new Image { Source = BitmapSource.Create(code.Width, code.Height, 96, 96, PixelFormats.Bgra32, null, code.Pixels, code.Width * 4), Stretch = Stretch.None };
             StackPanel panel = new StackPanel { HorizontalAlignment = HorizontalAlignment.Center };
             panel.Children.Add(bars);
             panel.Children.Add(new TextBlock { Text = text, HorizontalAlignment = HorizontalAlignment.Center });
             ContentHost.Content = panel;
-        }
-
-        /// <summary>Bar and space widths of start B, the characters, the modulo-103 check symbol and stop.</summary>
-        internal static string Code128Modules(string text)
-        {
-            List<int> values = new List<int> { Code128StartB };
-            values.AddRange(text.Select(c => c - 32));
-            int check = Code128StartB;
-            for (int i = 1; i < values.Count; i++)
-                check += values[i] * i;
-            values.Add(check % 103);
-            return String.Concat(values.Select(v => Code128Widths.Substring(v * 6, 6))) + Code128Stop;
         }
 
         private void ShowReportText(IEnumerable<string> lines)
