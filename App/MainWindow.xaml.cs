@@ -11,7 +11,8 @@ namespace NGConfigTabApp
 
     /// <summary>
     /// One window holding the configuration tab and the data-formatting library. It handles what the
-    /// tab hands to its parent: closing a tab, opening a configuration file, and exit.
+    /// tab hands to its parent: closing a tab, opening a configuration file or the USB scanner list, and
+    /// exit.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -52,10 +53,13 @@ namespace NGConfigTabApp
                 case GlobalEnumerations.GlobalActions.GlobalActionOpenConfiguration:
                     ApplicationManager manager = ApplicationManager.GetManager();
                     OpenFileDialog dlg = new OpenFileDialog();
-                    dlg.InitialDirectory = manager.Resources.GetSettingNode("/appconfig/settings/file/configuration/location");
+                    dlg.InitialDirectory = System.IO.Path.Combine(AppContext.BaseDirectory, manager.Resources.GetSettingNode("/appconfig/settings/file/configuration/location"));
                     dlg.Filter = manager.Resources.GetSettingNode("/appconfig/settings/file/configuration/filter");
                     if (dlg.ShowDialog(this) == true)
                         AddTab().LoadDOM(dlg.FileName);
+                    break;
+                case GlobalEnumerations.GlobalActions.GlobalActionViewUSBScanners:
+                    AddTab().CurrentView = TabConfig.ScreenType.SelectConnectedPlugin;
                     break;
                 case GlobalEnumerations.GlobalActions.GlobalActionExitApplication:
                     Close();

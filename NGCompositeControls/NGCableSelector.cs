@@ -107,7 +107,9 @@ namespace NGCompositeControls
         public void ucNGCableCombo_SelectCable(string cable, string tab, bool addTab)
         {
             string name = _Contents.ContainsKey(tab) ? tab : cable;
+            // Each request starts afresh: showing a reverted value raises no new edit, so there is no nested request to guard.
             MaxTabsReached = false;
+            _SearchMaxTabStatus = false;
             if (FindTab(name) != null)
                 _Tabs.SelectedItem = FindTab(name);
             else if (addTab)
@@ -149,10 +151,12 @@ namespace NGCompositeControls
             _Scanner.RebootDefaultCable = CableIn(0);
         }
 
-        /// <summary>Frees slot index, sets the cable's settings back to default and moves the reboot default if it was this cable.</summary>
+        /// <summary>Frees the slot of cable tag, sets the cable's settings back to default and moves the reboot default if it was this cable.</summary>
         public void RemoveCableTab(int index, string tag)
         {
-            _Scanner.ConfiguredCables[index] = "";
+            // The summary moves filled slots up when it shows them, so the slot is found by the cable's name.
+            foreach (int slot in Enumerable.Range(1, MaxTabs).Where(s => CableIn(s) == tag).ToList())
+                _Scanner.ConfiguredCables[slot] = "";
             _Scanner.SetGroupSettingsToDefault(tag);
             NGParameterControl.RefreshValues(_Contents[tag]);
             if (_Scanner.RebootDefaultCable == tag)

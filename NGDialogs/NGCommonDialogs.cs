@@ -4,7 +4,8 @@ namespace NGDialogs
 {
     /// <summary>
     /// The file dialogs of the configuration tab and the data-formatting library. Each returns
-    /// the chosen path(s), or null when the user cancels.
+    /// the chosen path(s), or null when the user cancels. A relative folder is taken from the
+    /// program's folder.
     /// </summary>
     public static class NGCommonDialogs
     {
@@ -23,7 +24,7 @@ namespace NGDialogs
         {
             OpenFileDialog dialog = new OpenFileDialog();
             dialog.Title = "Import Rules";
-            dialog.InitialDirectory = directory;
+            dialog.InitialDirectory = System.IO.Path.Combine(System.AppContext.BaseDirectory, directory);
             dialog.Filter = filter;
             dialog.Multiselect = multiSelect;
             dialog.CheckFileExists = true;
@@ -40,7 +41,7 @@ namespace NGDialogs
         {
             SaveFileDialog dialog = new SaveFileDialog();
             dialog.Title = title;
-            dialog.InitialDirectory = directory;
+            dialog.InitialDirectory = System.IO.Path.Combine(System.AppContext.BaseDirectory, directory);
             dialog.FileName = fileName;
             dialog.DefaultExt = extension;
             dialog.AddExtension = true;

@@ -277,13 +277,15 @@ namespace NGConfigTabContent
         /// </summary>
         private void CreateBinder()
         {
+            // The position options go in before the DataContext, so the bound SelectedIndex
+            // finds its item.
+            comStringPosition.ItemsSource = _CurrectRule.GlobalData.StringAtPositionOptions.Values;
             LayoutRoot.DataContext = _CurrectRule;
 
             // This has to explicitly done because of TextBox Behaviour
             ExistingName = _CurrectRule.Name;
 
             lsActions.ItemsSource = _CurrectRule.ADFActions;
-            comStringPosition.ItemsSource = _CurrectRule.GlobalData.StringAtPositionOptions.Values;
             lstCodeTypes.ItemsSource = _CurrectRule.SelectedBarcodes;
 
             ToggleAllCodesLabel();  // Refresh
@@ -563,8 +565,7 @@ namespace NGConfigTabContent
             }
         }
         /// <summary>
-        /// The delete button's Tag holds the action's display text, and the action is found again
-        /// by that text.
+        /// The delete button's Tag holds the action of its row.
         /// </summary>
         private void btnDeleteAction_Click(object sender, RoutedEventArgs e)
         {
@@ -576,25 +577,19 @@ namespace NGConfigTabContent
             {
                 Button b = sender as Button;
                 if (b != null)
-                    DeleteAction(b.Tag.ToString());
+                    DeleteAction((ADFAction)b.Tag);
                 NotifyChanges();
             }
             ToggleAddToLibraryButtons();
         }
         /// <summary>
-        /// Removes every action whose display text equals the name, so duplicates with identical
-        /// text are all deleted. Removing inside the ascending loop skips the element right after
-        /// each removed one.
+        /// Removes this action only, even when others show the same text.
         /// </summary>
-        private void DeleteAction(string name)
+        private void DeleteAction(ADFAction action)
         {
             lsActions.ItemsSource = null;
-            for (int i = 0; i < _CurrectRule.ADFActions.Count; i++)
-                if (_CurrectRule.ADFActions[i].DisplayNameWithValue.Equals(name))
-                {
-                    _CurrectRule.RemoveAction(i);
-                    CreateActionIndex();
-                 }
+            _CurrectRule.RemoveAction(_CurrectRule.ADFActions.IndexOf(action));
+            CreateActionIndex();
             lsActions.ItemsSource = _CurrectRule.ADFActions;
             lsActions.SelectedIndex = -1;
         }
@@ -803,9 +798,7 @@ namespace NGConfigTabContent
                     // And when we add to the ClipBoard we want this as not the current
                     // or otherether when pasted - Datacaps was go crazy
                     ApplicationManager.GetManager().ClipBoard.AdvancedDataFormattingAction = action.Clone();
-                    // Deletes by display text, so every action with the same text is cut, not only
-                    // the selected one.
-                    DeleteAction((lsActions.SelectedItem as ADFAction).DisplayNameWithValue);
+                    DeleteAction(action);
                     lsActions.ItemsSource = null;
                     CreateActionIndex();
                     lsActions.ItemsSource = _CurrectRule.ADFActions;
@@ -865,6 +858,7 @@ namespace NGConfigTabContent
                 CreateActionIndex();
                 lsActions.ItemsSource = _CurrectRule.ADFActions;
                 NotifyChanges();
+                ToggleAddToLibraryButtons();
             }
             else if (ret == ADFReturnCodes.CannotExceedActionMemory)
             {

@@ -102,16 +102,17 @@ namespace NGConfigTabContent
             if (_IsInitialized == false)
             {
                 _IsInitialized = true;
-                // DefaultRuleSet stays -1 unless SetDefaultRuleSet ran first, and -1 leaves the
-                // combo with no selection.
-                comboResultSet.SelectedIndex = DefaultRuleSet; // Selects the default rule set
-
                 // The memory total is handed to the organiser once, on the first Loaded only,
-                // because later Loaded events are skipped by the flag.
+                // because later Loaded events are skipped by the flag. It goes first, so the
+                // cards built by the selection below carry it.
                 if (this.GlobalScanner.ADFParameterCat != null)
                 {
                     ucConfigModifyDataCardOrganiser.SetTotalADFMemory(this.GlobalScanner.ADFParameterCat.Memory);
                 }
+
+                // DefaultRuleSet stays -1 unless SetDefaultRuleSet ran first, and -1 leaves the
+                // combo with no selection.
+                comboResultSet.SelectedIndex = DefaultRuleSet; // Selects the default rule set
             }
         }
 

@@ -134,12 +134,13 @@ namespace NGConfigTabContent
         }
 
         /// <summary>
-        /// This collapses only the separator rectangles. The view buttons themselves stay visible.
+        /// Collapses the prefix/suffix view button and its separator rectangles.
         /// </summary>
         public void HidePrefixSuffixLink()
         {
             rctPrefixSuffix.Visibility = Visibility.Collapsed;
             rctSimpleView.Visibility = Visibility.Collapsed;
+            btnPrefixSuffixView.Visibility = Visibility.Collapsed;
         }
 
         public void ShowPrefixSuffixLink()

@@ -882,7 +882,7 @@ namespace NGConfigTabContent
         }
         private void btnShowModelList_Click(object sender, RoutedEventArgs e)
         {
-            RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions.DEFAULTS, null);
+            RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions.MENU_CONFIG_SCANNER_MODEL_LIST, null);
         }
         public void SetMode(bool isWizard)
         {

@@ -208,7 +208,7 @@ namespace NGConfigTabContent
         {
               try
               {
-                  System.Diagnostics.Process.Start(URL);
+                  System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(URL) { UseShellExecute = true });
               }
               catch (System.ComponentModel.Win32Exception noBrowser)
               {

@@ -298,8 +298,8 @@ namespace NGConfigTabContent
                     IsFromSearchBar = false;
                 }
 
-                // Scan-tone controls are handled entirely by SetCustomScanToneSettings and skip
-                // the generic backup and variant logic.
+                // Scan-tone controls are handled entirely by SetCustomScanToneSettings (which
+                // keeps its own backup) and skip the generic variant logic.
                 if (nodeUIArgs.UiControlType != null && nodeUIArgs.UiControlType == "SCAN-TONE")
                 {
                     if (IsFromSearchOption(nodeUIArgs.OriginalSource))
@@ -469,6 +469,10 @@ namespace NGConfigTabContent
                     if (null != ShowConfigPopup.ReturnDataObject)
                     {
                         string codesAsStr = FillRestOfCodeTypes(ShowConfigPopup);
+                        if (!ParameterCategroyBackup.ContainsKey(arguments.ParamID))
+                        {
+                            ParameterCategroyBackup.Add(arguments.ParamID, arguments);
+                        }
                         // Parameter 1755 holds the code list as one space-separated, lower-cased
                         // string.
                         DOMScannerObj.RawParameterDictionary["1755"].SetCurrentValue(codesAsStr.Trim().ToLower());
@@ -747,6 +751,10 @@ namespace NGConfigTabContent
 
         private void SetCustomScanToneSettings(NGDynamicRoutedEventArgs arguments)
         {
+            if (!ParameterCategroyBackup.ContainsKey(arguments.ParamID))
+            {
+                ParameterCategroyBackup.Add(arguments.ParamID, arguments);
+            }
             ConfigurationParser.UpdateScanToneElements(arguments.ParamID, IsFromSearchBar);
             if (IsFromSearchBar)
             {
@@ -972,9 +980,15 @@ namespace NGConfigTabContent
             {
                 if (DOMScannerObj.RawParameterDictionary.ContainsKey(ParameterEvent.ParamID))
                 {
-                    // Undo writes the oldest recorded PreviousValue back for each parameter.
-                    // Parameters missing from RawParameterDictionary are skipped.
+                    // Undo writes the oldest recorded PreviousValue back for each parameter, and
+                    // moves the parameters its dependency rules set along with it.
+                    TriggerParameterSettings.SetParamValues_PrevValue(ParameterEvent.ParamID, DOMScannerObj.RawParameterDictionary[ParameterEvent.ParamID].CurrentValue.Value, ref DOMScannerObj);
                     DOMScannerObj.RawParameterDictionary[ParameterEvent.ParamID].SetCurrentValue(ParameterEvent.PreviousValue);
+                    TriggerParameterSettings.SetParamValues_NewValue(ParameterEvent.ParamID, ParameterEvent.PreviousValue, ref DOMScannerObj);
+                }
+                else if (DOMScannerObj.ConfigOptionsDictionary.ContainsKey(ParameterEvent.ParamID))
+                {
+                    DOMScannerObj.ConfigOptionsDictionary[ParameterEvent.ParamID].SetCurrentValue(ParameterEvent.PreviousValue);
                 }
             }
             SetNameNotesValues();
@@ -2613,6 +2627,7 @@ namespace NGConfigTabContent
 
                     case GlobalEnumerations.DataFormattingSettings.UNIQUE_DEVICE_IDENTIFIER:
                     case GlobalEnumerations.DataFormattingSettings.UNIQUE_DEVICE_IDENTIFIER_PAYLOAD:
+                    case GlobalEnumerations.DataFormattingSettings.UDI_UII:
                         if (!ShuffleScreens(GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_UDI))
                         {
                             ShowUDIScreen();

@@ -133,8 +133,8 @@ namespace NGConfigTabContent
             InitComplete = false; // so initialization of controls does not call context-updating events;
 
             intializeInputFileds();
-            intializeOutputFields();
             ((INotifyCollectionChanged)outputFields.Items).CollectionChanged += ListBox_CollectionChanged;
+            intializeOutputFields();
             DOMScannerObj.DLParsingParameterCat.IsDefaultChanged += DLParsingParameterCat_IsDefaultChanged;
             DragDropManager.ShowNoInputDrag += DragDropManager_ShowNoInputDrag;
 

@@ -249,6 +249,9 @@ namespace NGConfigTabContent
                 control.AddHandler(MasterDynamicEvents.PrimaryRoutedEvent, new RoutedEventHandler(StoreScanTone));
             Refresh(control, parameter);
             RefreshPreferredSymbol(control);
+            // The enabled/visible state the dependency rules give for the governing parameters' current values.
+            foreach (string governing in DOMScannerObj.DependencyRules.Where(r => r.Property.ContainsKey(parameter.ID)).Select(r => r.Param).Distinct().Where(DOMScannerObj.RawParameterDictionary.ContainsKey))
+                SetProperty(control, TriggerParameterSettings.SetControlProperties(governing, DOMScannerObj.RawParameterDictionary[governing].CurrentValue.Value, ref DOMScannerObj)[parameter.ID]);
             return control;
         }
 
@@ -303,6 +306,7 @@ namespace NGConfigTabContent
                     control.UpdateDisplayValue(mdf.IsMDFOverrideChanged());
                     break;
                 case GlobalEnumerations.PreferredSymbolActions.ENABLE_DISABLE_CHANGED:
+                    control.UpdateDisplayValue(NGParameterControl.FromNumber(mdf.PreferredSymbol.IsEnabled ? 1 : 0, control.CurrentObject.DefaultValue.Value));
                     control.UpdateDisplayValue(mdf.IsPSSettingChanged());
                     break;
             }

@@ -30,6 +30,7 @@ namespace NGConfigTabContent
             InitializeComponent();
             _Connected = connected;
             tbkHelpGuide.Text = connected ? "Choose a connected scanner to read its configuration." : "Choose the model and firmware version of the scanner.";
+            AddHandler(NGGlobalActionsRoutedEvents.NGActionRoutedEvent, new RoutedEventHandler(OnUpdatesChecked));
         }
 
         public ScannerFamily CurrentFamily { get; set; }
@@ -46,7 +47,9 @@ namespace NGConfigTabContent
         public void RefreshPlugInList()
         {
             ClearPlugInList();
-            foreach (ScannerPlugIn plugIn in CurrentFamily.Models.Select(m => m.PlugIn))
+            // The family is looked up again: installing an update rebuilds the catalogue.
+            ScannerFamily family = ApplicationManager.GetManager().ScannerFamilies.First(f => f.Name == CurrentFamily.Name);
+            foreach (ScannerPlugIn plugIn in family.Models.Select(m => m.PlugIn))
             {
                 if (plugIn.ScannerPlugInVersionList.Values.Any(v => v.IsAvailable))
                 {
@@ -88,6 +91,13 @@ namespace NGConfigTabContent
             });
             if (PluginCount == 0 && NoPluginsError != null)
                 NoPluginsError();
+        }
+
+        /// <summary>After a version item's or a no-plug-in button's update check, lists the models again.</summary>
+        private void OnUpdatesChecked(object sender, RoutedEventArgs e)
+        {
+            if (((NGGlobalActionsRoutedEventArgs)e).ConfigMenuAction == GlobalEnumerations.GlobalActions.CHECK_FOR_UPDATES_CLICK && !_Connected)
+                RefreshPlugInList();
         }
 
         public void ToggleHelpGuides()

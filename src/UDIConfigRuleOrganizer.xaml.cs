@@ -191,6 +191,8 @@ namespace NGConfigTabContent
                                 ShowMessageDialog(GlobalEnumerations.MessageDialogType.UDIConfigParsingFormatInValidMessageBox, null);
                                 selecedFields.Insert(this.removedIndex, removedParsingField);
                                 removedIndex = -1;
+                                // Nothing moved: a later add of the same value must not be taken for a move's second half.
+                                removedFieldValue = string.Empty;
                                 return;
                             }
                         }

@@ -56,6 +56,40 @@ public class DataFormattingTests
     }
 
     [Fact]
+    public void OnlyRulesMakeTheADFAndMDFCategoriesNonDefault()
+    {
+        Scanner scanner = NewScanner();
+        scanner.ADFParameterCat.ADFSetting = DataFormattingSettings.COMPLEX_EXISTING;
+        scanner.ADFParameterCat.Prefix = "<";
+        scanner.MDFParameterCat.MDFSetting = DataFormattingSettings.MDF_GENERIC;
+        Assert.True(scanner.ADFParameterCat.IsDefault && scanner.MDFParameterCat.IsDefault);
+        NewScannerRule(scanner.ADFParameterCat);
+        scanner.MDFParameterCat.RuleSets[0].AddRule(new MDFRule { Name = "Pair", Barcodes = { "Code 128" } });
+        Assert.False(scanner.ADFParameterCat.IsDefault || scanner.MDFParameterCat.IsDefault);
+    }
+
+    [Fact]
+    public void MulticodeRulesAndPreferredSymbolShareTheMemory()
+    {
+        Scanner scanner = NewScanner();
+        MDFParaCat mdf = scanner.MDFParameterCat;
+        MDFRule Triple() => new MDFRule { Name = "Triple", Barcodes = { "Code 128", "UPC-A", "PDF417" } };
+        // 32 bytes: six rules of a 2-byte header and three code types fill 30.
+        for (int i = 0; i < 6; i++)
+            Assert.Equal(MDFReturnCodes.OK, mdf.RuleSets[0].AddRule(Triple()));
+        Assert.Equal(MDFReturnCodes.MEMORY_EXCEEDED, mdf.RuleSets[0].AddRule(Triple()));
+        Assert.Equal(MDFReturnCodes.MEMORY_EXCEEDED, mdf.SetPreferredSymbolBarcodes(new List<string> { "Code 128", "UPC-A", "PDF417" }));
+        Assert.Equal(MDFReturnCodes.OK, mdf.SetPreferredSymbolBarcodes(new List<string> { "Code 128", "UPC-A" }));
+        Assert.Equal(MDFReturnCodes.INVALID_VALUE, mdf.SetPSPrioritizationTime("3001"));
+        Assert.False(mdf.IsPSDefault());
+
+        // Choosing UDI clears the multicode rules; the preferred symbol goes back to its defaults apart.
+        scanner.ClearScriptingCapabilities(ConfigurationGenericActions.MODIFY_DATA_UDI);
+        mdf.RevertPreferredSymbolSettingsToDefault();
+        Assert.True(mdf.IsDefault && mdf.IsPSDefault() && mdf.MemoryUtilized == 0);
+    }
+
+    [Fact]
     public void LibrarySavesReloadsImportsAndExportsRules()
     {
         string dir = Directory.CreateTempSubdirectory().FullName;

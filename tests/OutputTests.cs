@@ -53,6 +53,18 @@ public class OutputTests
     }
 
     [Fact]
+    public void FirmwareReportListsTheModelsVersionsAndDeveloperReportEveryParameter()
+    {
+        Scanner s = Changed("VR-200", "FW-1.4.0", "140", "0x02");
+        ReportSection versions = Manager.GetReport(LoadDialogType.FIRMWARE_REPORT, s).Single(r => r.Heading == "Known versions of VR-200");
+        Assert.Equal(new[] { "1.2.0|yes|", "1.4.0|yes|yes", "1.5.0|no|" }, versions.Rows.Select(r => string.Join("|", r)));
+        List<ReportSection> developer = Manager.GetReport(LoadDialogType.APPDEVELOPER_REPORT, s);
+        Assert.Equal(s.RawParameterDictionary.Count + s.ConfigOptionsDictionary.Count, developer[0].Rows.Count);
+        Assert.Contains(developer[0].Rows, r => r[0] == "140" && r[3] == "0x00" && r[4] == "0x02");
+        Assert.Equal(s.DependencyRules.Count, developer[1].Rows.Count);
+    }
+
+    [Fact]
     public void ProgrammingBarcodesDecodeToTheChangedValues()
     {
         Scanner s = Changed("VR-200", "FW-1.4.0", "141", "0x00", "140", "0x02", "1755", "0x00 0x03 0x00 0x0F 0x1f 0x4e");

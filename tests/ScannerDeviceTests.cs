@@ -101,6 +101,24 @@ public class ScannerDeviceTests : IDisposable
     }
 
     [Fact]
+    public void UnknownDeviceValueMarksTheScannerAndOlderFileFirmwareIsKeptForTheLoadCheck()
+    {
+        XElement root = Device("usb-VR200-0001.xml");
+        root.Add(new XElement("param", new XAttribute("id", "9999"), new XAttribute("value", "0x01")));
+        root.Save(Path.Combine(_Folder, "usb-VR200-0001.xml"));
+        Assert.Equal(ScannerObjectStates.InvalidWithNewerConfigurationData, Manager.GetScanner(Usb("VR200-0001")).State);
+
+        // A file made for a firmware that is not installed opens with the latest plug-in; the
+        // load-to-scanner check compares the device with the file's own firmware.
+        string file = Path.Combine(_Folder, "old.scncfg");
+        File.WriteAllText(file, Manager.GetScanner(Manager.FindPlugin("VR-200", "FW-1.4.0")).ToConfigurationXml().ToString().Replace("FW-1.4.0", "FW-1.3.0"));
+        Scanner opened = Manager.GetScanner(file);
+        Assert.Equal(PluginStates.FIRMWARE_MISMATCH, opened.PluginState);
+        Assert.Equal(ConfigurationCompatibilities.MODEL_SAME, Manager.RSMScannerCompatibility(Usb("VR200-0001"), opened));
+        Assert.Equal("FW-1.3.0", Manager.GetIncompatibleMDFData(file)[IncompatibleMDFInfo.FIRMWARE]);
+    }
+
+    [Fact]
     public void UnknownCableIsPutBackToTheDefault()
     {
         XElement root = Device("usb-VR200-0001.xml");

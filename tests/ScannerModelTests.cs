@@ -145,4 +145,36 @@ public class ScannerModelTests
         Assert.Equal("0x01", s.RawParameterDictionary["138"].CurrentValue.Value);
         Assert.Equal(ScanToneStates.INVALID, Manager.ScanTone.SetDependentParametersForScanTone("NONE", s));
     }
+
+    [Fact]
+    public void SlowestDecodeImageKeepsKnownCodesUpToTheMaximum()
+    {
+        Scanner s = NewScanner();
+        DecodeImageConfiguration sdi = s.DecodeImageConfiguration;
+        Assert.Equal("None", sdi.GetStateOfCodeSelection());
+        sdi.SetSelectedBarcodes(new List<string> { "PDF417", "0x00 0x03", "Nope", "PDF417", "UPC-A" });
+        Assert.Equal("PDF417, Code 128, UPC-A", sdi.GetStateOfCodeSelection());
+
+        s.RawParameterDictionary["1755"].SetCurrentValue("0x00 0x01 0x1f 0x4e 0x1f 0x4e");
+        sdi.ReadSelection();
+        Assert.Equal("UPC-A", sdi.GetStateOfCodeSelection());
+        Assert.True(sdi.IsSDICodeTypeChanged());
+    }
+
+    [Fact]
+    public void PreferredSymbolStaysWithinMemoryAndTimeLimits()
+    {
+        MDFParaCat mdf = NewScanner().MDFParameterCat;
+        Assert.True(mdf.IsPSDefault());
+        Assert.Equal(MDFReturnCodes.OK, mdf.SetPreferredSymbolBarcodes(new List<string> { "PDF417" }));
+        Assert.Equal("PDF417", mdf.SetPreferredSymbolSelection());
+        Assert.True(mdf.IsPSCriteriaChanged());
+        Assert.Equal(MDFReturnCodes.OK, mdf.RuleSets[0].AddRule(new MDFRule { Barcodes = Enumerable.Repeat("Code 128", 29).ToList() }));
+        Assert.Equal(MDFReturnCodes.MEMORY_EXCEEDED, mdf.SetPreferredSymbolBarcodes(new List<string> { "PDF417", "UPC-A" }));
+        Assert.Equal(MDFReturnCodes.INVALID_VALUE, mdf.SetPSPrioritizationTime("5000"));
+        mdf.SetPreferredSymbol("1");
+        Assert.True(mdf.IsPSSettingChanged());
+        mdf.RevertPreferredSymbolSettingsToDefault();
+        Assert.True(mdf.IsPSDefault());
+    }
 }

@@ -60,6 +60,8 @@ public class UpdateTests : IDisposable
 
         Assert.True(File.Exists(Path.Combine(TempFolder, "plugins", Path.GetFileName(update.FileName))));
         Assert.True(Manager.FindPlugin("VR-200", "FW-1.5.0").IsLatest);
+        // The model list is built from the family, so the family must hold the installed version.
+        Assert.True(Manager.ScannerFamilies.Single(f => f.Name == "Vireo").Models.Single().PlugIn.ScannerPlugInVersionList["FW-1.5.0"].IsAvailable);
         Assert.Empty(Manager.CheckForUpdates(Info("VR-200", CheckForUpdatesType.PLUGINVERSION_ONLY)));
     }
 

@@ -126,9 +126,10 @@ namespace NGSolutionGlobals
             }
         }
 
+        /// <summary>No ADF rule in any rule set. The basic choice (ADFSetting) and the prefix/suffix are not rules: the screens test them apart.</summary>
         public bool IsDefault
         {
-            get { return ADFSetting == _DefaultSetting && PrefixSuffixSetting == PrefixSuffixSettings.NO_PREFIX_SUFFIX && RuleSets.Values.All(s => s.Rules.Count == 0); }
+            get { return RuleSets.Values.All(s => s.Rules.Count == 0); }
         }
 
         public void BackupModifyDataState() { _Backup = ToXml(); }

@@ -115,7 +115,8 @@ namespace NGSolutionGlobals
             get { return RuleSets.Values.Sum(s => s.Rules.Sum(r => GlobalData.RuleHeaderSize + r.Barcodes.Count)) + (PreferredSymbol == null ? 0 : PreferredSymbol.SelectedBarcodes.Count); }
         }
 
-        public bool IsDefault { get { return MDFSetting == _DefaultSetting && RuleSets.Values.All(s => s.Rules.Count == 0); } }
+        /// <summary>No multicode rule; the setting and the preferred symbol (IsPSDefault) are tested apart.</summary>
+        public bool IsDefault { get { return RuleSets.Values.All(s => s.Rules.Count == 0); } }
 
         public void BackupMDFDataState() { _Backup = ToXml(); }
 
