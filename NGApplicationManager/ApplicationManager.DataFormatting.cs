@@ -145,11 +145,6 @@ namespace NGApplicationManager
             category.LoadXml(null);
         }
 
-        public void ResetToDefaults(UDIParaCat category)
-        {
-            category.LoadXml(null);
-        }
-
         /// <summary>Rules of a rule or library file, read against the library's global data; any unknown code or action type makes the file invalid.</summary>
         private IOReturnCodes ReadRules(string path, out List<ADFRule> rules)
         {

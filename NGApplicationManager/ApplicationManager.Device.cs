@@ -78,12 +78,7 @@ namespace NGApplicationManager
                 scanner.RebootDefaultCable = scanner.ConfiguredCables[0];
             }
             if (dataFormatting != null)
-            {
-                scanner.ADFParameterCat.LoadXml(dataFormatting.Element(scanner.ADFParameterCat.ToXml().Name));
-                scanner.MDFParameterCat.LoadXml(dataFormatting.Element(scanner.MDFParameterCat.ToXml().Name));
-                scanner.DLParsingParameterCat.LoadXml(dataFormatting.Element(scanner.DLParsingParameterCat.ToXml().Name));
-                scanner.UdiParameterCat.LoadXml(dataFormatting.Element(scanner.UdiParameterCat.ToXml().Name));
-            }
+                scanner.LoadDataFormattingXml(dataFormatting);
             return scanner;
         }
 
@@ -146,8 +141,7 @@ namespace NGApplicationManager
                     if (values.ContainsKey(p.ID) ? value == null || new ParameterValue(value) != new ParameterValue(values[p.ID]) : value != null)
                         changes[p.ID] = value;
                 }
-            return RSMControl.SetAttributes(device, changes, parsingDefaultsOnly ? new[] { configuration.DLParsingParameterCat.ToXml() }
-                : new[] { configuration.ADFParameterCat.ToXml(), configuration.MDFParameterCat.ToXml(), configuration.DLParsingParameterCat.ToXml(), configuration.UdiParameterCat.ToXml() });
+            return RSMControl.SetAttributes(device, changes, parsingDefaultsOnly ? new[] { configuration.DLParsingParameterCat.ToXml() } : configuration.DataFormattingXml());
         }
     }
 }

@@ -13,12 +13,12 @@ namespace NGDialogs
     /// <summary>The modes the data-formatting editors open: action choice, trigger barcode, DL and UDI rule reports.</summary>
     public partial class ConfigPopupDialog
     {
-        partial void ShowDataFormattingMode(LoadDialogType type, Scanner scanner, object data)
+        partial void ShowDataFormattingMode(LoadDialogType type, Scanner scanner, object data, object data2)
         {
             switch (type)
             {
                 case LoadDialogType.SelectActions:
-                    ShowActionChoice(data as ADFAction, (ADFRule)DisplayData2);
+                    ShowActionChoice(data as ADFAction, (ADFRule)data2);
                     break;
                 case LoadDialogType.ShowBarcodeTrigger:
                     SetDialogTitle("Trigger Barcode");

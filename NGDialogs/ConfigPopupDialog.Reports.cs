@@ -20,7 +20,7 @@ namespace NGDialogs
     /// </summary>
     public partial class ConfigPopupDialog
     {
-        partial void ShowReport(LoadDialogType type, Scanner scanner, object data)
+        partial void ShowReport(LoadDialogType type, Scanner scanner)
         {
             ApplicationManager manager = ApplicationManager.GetManager();
             List<ReportSection> report = manager.GetReport(type, scanner);

@@ -19,8 +19,7 @@ namespace NGDialogs
     ///   the window open; without OkResult OK just closes. Cancel closes with ReturnDataObject
     ///   null. A mode with its own buttons collapses spButtons and calls CloseWithResult(result)
     ///   or Close();
-    /// - the objects given to SetDialogDisplayType/SetReportDialogDisplayType are also kept in
-    ///   DisplayData and DisplayData2 (for SelectActions: the action or null, and the rule).
+    /// - the data-formatting modes also get data2 (for SelectActions: data is the action or null, data2 the rule).
     /// </summary>
     public partial class ConfigPopupDialog : Window
     {
@@ -33,8 +32,6 @@ namespace NGDialogs
         public event AddRuleFromLibaryDelegate AddRuleFromLibary;
 
         private Func<object> OkResult;
-        private object DisplayData;
-        private object DisplayData2;
 
         public ConfigPopupDialog()
         {
@@ -44,10 +41,10 @@ namespace NGDialogs
         /// <summary>What the dialog gives back: null when cancelled.</summary>
         public object ReturnDataObject { get; private set; }
 
-        partial void ShowReport(LoadDialogType type, Scanner scanner, object data);
+        partial void ShowReport(LoadDialogType type, Scanner scanner);
         partial void ShowLoadToScanner(LoadDialogType type, object data);
         partial void ShowCheckForUpdates(object data);
-        partial void ShowDataFormattingMode(LoadDialogType type, Scanner scanner, object data);
+        partial void ShowDataFormattingMode(LoadDialogType type, Scanner scanner, object data, object data2);
 
         public void SetDialogDisplayType(LoadDialogType type, object data)
         {
@@ -56,8 +53,6 @@ namespace NGDialogs
 
         public void SetDialogDisplayType(LoadDialogType type, object data, object data2)
         {
-            DisplayData = data;
-            DisplayData2 = data2;
             switch (type)
             {
                 case LoadDialogType.SelectBarcodeTypes:
@@ -88,7 +83,7 @@ namespace NGDialogs
                 case LoadDialogType.PARAMETER_REPORT:
                 case LoadDialogType.FIRMWARE_REPORT:
                 case LoadDialogType.APPDEVELOPER_REPORT:
-                    ShowReport(type, data as Scanner, data);
+                    ShowReport(type, data as Scanner);
                     break;
                 case LoadDialogType.SCANNERCONFIGURATION_LOAD_TEST:
                 case LoadDialogType.SCANNERCONFIGURATION_LOAD_TEST_SPCI:
@@ -99,7 +94,7 @@ namespace NGDialogs
                     ShowCheckForUpdates(data);
                     break;
                 default:
-                    ShowDataFormattingMode(type, data as Scanner, data);
+                    ShowDataFormattingMode(type, data as Scanner, data, data2);
                     break;
             }
         }

@@ -197,7 +197,22 @@ namespace NGSolutionGlobals
                 new XElement("configoptions", ChangedValues(ConfigOptionsDictionary)),
                 new XElement("cables", new XAttribute("reboot-default", RebootDefaultCable ?? ""),
                     ConfiguredCables.Select(c => new XElement("cable", new XAttribute("slot", c.Key), new XAttribute("name", c.Value ?? "")))),
-                new XElement("dataformatting", ADFParameterCat.ToXml(), MDFParameterCat.ToXml(), DLParsingParameterCat.ToXml(), UdiParameterCat.ToXml()));
+                new XElement("dataformatting", DataFormattingXml()));
+        }
+
+        /// <summary>The four data-formatting categories as a configuration file or a device keeps them.</summary>
+        public XElement[] DataFormattingXml()
+        {
+            return new[] { ADFParameterCat.ToXml(), MDFParameterCat.ToXml(), DLParsingParameterCat.ToXml(), UdiParameterCat.ToXml() };
+        }
+
+        /// <summary>Restores each category from the child of its name (what DataFormattingXml wrote); a missing child gives its defaults.</summary>
+        public void LoadDataFormattingXml(XElement dataFormatting)
+        {
+            ADFParameterCat.LoadXml(dataFormatting?.Element("ADFParaCat"));
+            MDFParameterCat.LoadXml(dataFormatting?.Element("MDFParaCat"));
+            DLParsingParameterCat.LoadXml(dataFormatting?.Element("DLParsingParaCat"));
+            UdiParameterCat.LoadXml(dataFormatting?.Element("UDIParaCat"));
         }
 
         private static IEnumerable<XElement> ChangedValues(Dictionary<string, Parameter> dictionary)
@@ -223,11 +238,7 @@ namespace NGSolutionGlobals
             foreach (XElement c in Children(root.Element("cables"), "cable"))
                 ConfiguredCables[(int)c.Attribute("slot")] = (string)c.Attribute("name");
             RebootDefaultCable = (string)root.Element("cables")?.Attribute("reboot-default") ?? RebootDefaultCable;
-            List<XElement> df = root.Element("dataformatting")?.Elements().ToList() ?? new List<XElement>();
-            ADFParameterCat.LoadXml(df.ElementAtOrDefault(0));
-            MDFParameterCat.LoadXml(df.ElementAtOrDefault(1));
-            DLParsingParameterCat.LoadXml(df.ElementAtOrDefault(2));
-            UdiParameterCat.LoadXml(df.ElementAtOrDefault(3));
+            LoadDataFormattingXml(root.Element("dataformatting"));
             DecodeImageConfiguration?.ReadSelection();
         }
 

@@ -17,14 +17,12 @@ namespace NGConfigTabContent
     public class NGDOMParser
     {
         Scanner DOMScannerObj;
-        RSMScanner ConnectedScanner;
         /// <summary>Parameter ID to its controls on the category screens.</summary>
         Dictionary<string, List<NGParameterControl>> ScreenControls = new Dictionary<string, List<NGParameterControl>>();
 
         public NGDOMParser(Scanner scanner, RSMScanner connectedScanner)
         {
             DOMScannerObj = scanner;
-            ConnectedScanner = connectedScanner;
         }
 
         public ObservableCollection<ConfigSearchItem> SearchItems { get; } = new ObservableCollection<ConfigSearchItem>();

@@ -73,6 +73,7 @@ public class DataFormattingTests
     {
         Scanner scanner = NewScanner();
         MDFParaCat mdf = scanner.MDFParameterCat;
+        Assert.True(mdf.IsPSDefault());
         MDFRule Triple() => new MDFRule { Name = "Triple", Barcodes = { "Code 128", "UPC-A", "PDF417" } };
         // 32 bytes: six rules of a 2-byte header and three code types fill 30.
         for (int i = 0; i < 6; i++)
@@ -80,7 +81,11 @@ public class DataFormattingTests
         Assert.Equal(MDFReturnCodes.MEMORY_EXCEEDED, mdf.RuleSets[0].AddRule(Triple()));
         Assert.Equal(MDFReturnCodes.MEMORY_EXCEEDED, mdf.SetPreferredSymbolBarcodes(new List<string> { "Code 128", "UPC-A", "PDF417" }));
         Assert.Equal(MDFReturnCodes.OK, mdf.SetPreferredSymbolBarcodes(new List<string> { "Code 128", "UPC-A" }));
+        Assert.Equal("Code 128, UPC-A", mdf.SetPreferredSymbolSelection());
+        Assert.True(mdf.IsPSCriteriaChanged());
         Assert.Equal(MDFReturnCodes.INVALID_VALUE, mdf.SetPSPrioritizationTime("3001"));
+        mdf.SetPreferredSymbol("1");
+        Assert.True(mdf.IsPSSettingChanged());
         Assert.False(mdf.IsPSDefault());
 
         // Choosing UDI clears the multicode rules; the preferred symbol goes back to its defaults apart.
@@ -180,7 +185,7 @@ public class DataFormattingTests
         udi.ReplaceDecimalPointsValue = 1;
         Assert.Equal(UDIReturnCodes.MEMORY_EXCEEDED, udi.RefreshMemory());
         Assert.False(udi.IsDefault);
-        Manager.ResetToDefaults(udi);
+        udi.LoadXml(null);
         Assert.True(reset && udi.IsDefault && udi.RefreshMemory() == UDIReturnCodes.NoError);
     }
 

@@ -160,21 +160,4 @@ public class ScannerModelTests
         Assert.Equal("UPC-A", sdi.GetStateOfCodeSelection());
         Assert.True(sdi.IsSDICodeTypeChanged());
     }
-
-    [Fact]
-    public void PreferredSymbolStaysWithinMemoryAndTimeLimits()
-    {
-        MDFParaCat mdf = NewScanner().MDFParameterCat;
-        Assert.True(mdf.IsPSDefault());
-        Assert.Equal(MDFReturnCodes.OK, mdf.SetPreferredSymbolBarcodes(new List<string> { "PDF417" }));
-        Assert.Equal("PDF417", mdf.SetPreferredSymbolSelection());
-        Assert.True(mdf.IsPSCriteriaChanged());
-        Assert.Equal(MDFReturnCodes.OK, mdf.RuleSets[0].AddRule(new MDFRule { Barcodes = Enumerable.Repeat("Code 128", 29).ToList() }));
-        Assert.Equal(MDFReturnCodes.MEMORY_EXCEEDED, mdf.SetPreferredSymbolBarcodes(new List<string> { "PDF417", "UPC-A" }));
-        Assert.Equal(MDFReturnCodes.INVALID_VALUE, mdf.SetPSPrioritizationTime("5000"));
-        mdf.SetPreferredSymbol("1");
-        Assert.True(mdf.IsPSSettingChanged());
-        mdf.RevertPreferredSymbolSettingsToDefault();
-        Assert.True(mdf.IsPSDefault());
-    }
 }
