@@ -993,13 +993,13 @@ namespace NGConfigTabContent
             }
             SetNameNotesValues();
 
-            if (CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA || CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_RULE || CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_PREFIX_SUFFIX)
+            if (CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA || CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_RULE || CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_PREFIX_SUFFIX || CurrentScreen == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_MDF)
             {
                 UndoModifyDataConfiguration();
             }
         }
         /// <summary>
-        /// Restores ADF for modify data to default settings
+        /// Restores ADF and MDF for modify data to their backed-up settings
         /// </summary>
         private void UndoModifyDataConfiguration()
         {
@@ -1007,6 +1007,8 @@ namespace NGConfigTabContent
             {
                 DOMScannerObj.ADFParameterCat.RestoreModifyDataState();
             }
+            if (DOMScannerObj.MDFParameterCat != null)
+                DOMScannerObj.MDFParameterCat.RestoreMDFDataState();
         }
         /// <summary>
         /// Resotore cable configurations to default
