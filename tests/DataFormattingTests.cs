@@ -69,6 +69,25 @@ public class DataFormattingTests
     }
 
     [Fact]
+    public void CancelPutsBackTheBackedUpADFAndMDFRules()
+    {
+        Scanner scanner = NewScanner();
+        DataFormattingSettings adfSetting = scanner.ADFParameterCat.ADFSetting, mdfSetting = scanner.MDFParameterCat.MDFSetting;
+        scanner.ADFParameterCat.BackupModifyDataState();
+        scanner.MDFParameterCat.BackupMDFDataState();
+        scanner.ADFParameterCat.ADFSetting = DataFormattingSettings.ADV_TEMPLATE_EXTENDED;
+        NewScannerRule(scanner.ADFParameterCat);
+        scanner.MDFParameterCat.MDFSetting = DataFormattingSettings.MDF_GENERIC;
+        scanner.MDFParameterCat.RuleSets[0].AddRule(new MDFRule { Name = "Pair", Barcodes = { "Code 128" } });
+
+        scanner.ADFParameterCat.RestoreModifyDataState();
+        scanner.MDFParameterCat.RestoreMDFDataState();
+        Assert.True(scanner.ADFParameterCat.IsDefault && scanner.MDFParameterCat.IsDefault);
+        Assert.Equal(adfSetting, scanner.ADFParameterCat.ADFSetting);
+        Assert.Equal(mdfSetting, scanner.MDFParameterCat.MDFSetting);
+    }
+
+    [Fact]
     public void MulticodeRulesAndPreferredSymbolShareTheMemory()
     {
         Scanner scanner = NewScanner();
