@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using NGSolutionGlobals;
 
 namespace NGConfigTabContent
@@ -47,12 +48,17 @@ namespace NGConfigTabContent
             }
         }
 
-        /// <summary>The field under the mouse, or null.</summary>
+        /// <summary>The field of the row under the mouse (the first field DataContext up the visual tree), or null.</summary>
         private static object FieldAt(object originalSource)
         {
-            FrameworkElement element = originalSource as FrameworkElement;
-            object item = element == null ? null : element.DataContext;
-            return (item is DLParsingField || item is UDIParsingField) ? item : null;
+            for (DependencyObject node = originalSource as Visual; node != null; node = VisualTreeHelper.GetParent(node))
+            {
+                FrameworkElement element = node as FrameworkElement;
+                object item = element == null ? null : element.DataContext;
+                if (item is DLParsingField || item is UDIParsingField)
+                    return item;
+            }
+            return null;
         }
 
         private static void OnPress(object sender, MouseButtonEventArgs e)
