@@ -57,7 +57,7 @@ namespace NGSolutionGlobals
 
         public string ID { get; set; }
         public string Title { get; set; }
-        /// <summary>Control that edits it: RADIO-LIST, CHECK-BOX, RANGE-BOX, CODE-LENGTH, CODE-TYPE-LIST, PS-CODE-LIST, PS-TICK, SLOWEST-IMAGE-CODE-GROUP, LINK-ITEM, LINK-CHECK-BOX, VISUAL-COMBO, SCAN-TONE.</summary>
+        /// <summary>Control that edits it: RADIO-LIST, CHECK-BOX, RANGE-BOX, CODE-LENGTH, CODE-TYPE-LIST, PS-CODE-LIST, PS-TICK, SLOWEST-IMAGE-CODE-GROUP, VISUAL-COMBO, SCAN-TONE.</summary>
         public string UiControlType { get; set; }
         public ParameterValue CurrentValue { get; private set; }
         public ParameterValue DefaultValue { get; private set; }

@@ -224,15 +224,16 @@ namespace NGConfigTabContent
                     List<Parameter> lengths = Parameters(OwnerItems(parameter)).Where(p => p.UiControlType == parameter.UiControlType).ToList();
                     return lengths[0] == parameter ? new NGCodeLengthBox("Code Lengths", lengths) : null;
                 case "CODE-TYPE-LIST":
-                case "PS-CODE-LIST":
                     control = new NGCodeTypeList(parameter);
                     break;
-                case "PS-TICK":
-                case "LINK-CHECK-BOX":
-                    control = new NGLinkCheckBox(parameter, ParseAction(parameter, GlobalEnumerations.PreferredSymbolActions.ENABLE_DISABLE_CHANGED));
+                case "PS-CODE-LIST":
+                    // The "action" attribute picks the control: the criteria link, the time-out box or the code-type list.
+                    GlobalEnumerations.PreferredSymbolActions action = ParseAction(parameter, GlobalEnumerations.PreferredSymbolActions.EDIT_CODE_TYPES);
+                    control = action == GlobalEnumerations.PreferredSymbolActions.EDIT_CRITERIA ? new NGLinkItem(parameter, action)
+                        : action == GlobalEnumerations.PreferredSymbolActions.TIMEOUT_CHANGED ? new NGRangeBox(parameter) { EnumeratedValue = action } : new NGCodeTypeList(parameter, action);
                     break;
-                case "LINK-ITEM":
-                    control = new NGLinkItem(parameter, ParseAction(parameter, GlobalEnumerations.PreferredSymbolActions.EDIT_CRITERIA));
+                case "PS-TICK":
+                    control = new NGLinkCheckBox(parameter, ParseAction(parameter, GlobalEnumerations.PreferredSymbolActions.ENABLE_DISABLE_CHANGED));
                     break;
                 case "SLOWEST-IMAGE-CODE-GROUP":
                     control = new NGSDICodeSelectionList(parameter);
@@ -300,7 +301,11 @@ namespace NGConfigTabContent
                 case GlobalEnumerations.PreferredSymbolActions.EDIT_CRITERIA:
                     control.UpdateDisplayValue(mdf.IsPSCriteriaChanged());
                     break;
+                case GlobalEnumerations.PreferredSymbolActions.TIMEOUT_CHANGED:
+                    control.UpdateDisplayValue(NGParameterControl.FromNumber(mdf.PreferredSymbol.PrioritizationTime, control.CurrentObject.DefaultValue.Value));
+                    break;
                 case GlobalEnumerations.PreferredSymbolActions.MULTICODE_OVERRIDE_CHANGED:
+                    control.UpdateDisplayValue(NGParameterControl.FromNumber(mdf.PreferredSymbol.MulticodeOverride ? 1 : 0, control.CurrentObject.DefaultValue.Value));
                     control.UpdateDisplayValue(mdf.IsMDFOverrideChanged());
                     break;
                 case GlobalEnumerations.PreferredSymbolActions.ENABLE_DISABLE_CHANGED:
