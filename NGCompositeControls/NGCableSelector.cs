@@ -209,7 +209,7 @@ namespace NGCompositeControls
         }
 
         /// <summary>Sends the slots as the cable parameter's value (one cable code byte per slot, "0x00" for none), then redraws.</summary>
-        private void WriteCableParameter()
+        public void WriteCableParameter()
         {
             Parameter cables;
             if (_Scanner.RawParameterDictionary.TryGetValue(Scanner.CableParameter, out cables))

@@ -582,6 +582,9 @@ namespace NGConfigTabContent
                                 //ShowCableBasicSettings takes over CurrentScreen, so set to previous screen before calling ShuffleScreen
                                 ShuffleScreens(CurrentScreen);
                             }
+                            // A cable added here is undone like one added on the cable screen.
+                            if (null == _ConfiguredCablesBackup)
+                                BackCableSettings();
                             CableBasicContent.ucCableSelector.ucNGCableCombo_SelectCable(cableAndBeeper[0], cableAndBeeper[1], true);
 
                             // Tab limit reached: the flag makes this branch run once. The
@@ -1035,6 +1038,9 @@ namespace NGConfigTabContent
             {
                 CableBasicContent.ucCableSelector.SetPreviousRebootDefaultCable();
                 CableBasicContent.ucCableSelector.LoadConfiguredCableSettings();
+                // "135" is written from the restored slots; the parameter undo must not put back another value.
+                CableBasicContent.ucCableSelector.WriteCableParameter();
+                ParameterCategroyBackup.Remove(Scanner.CableParameter);
             }
             // The backup is consumed, so a second undo has no cable state to restore until the
             // cable screen is entered again.

@@ -52,7 +52,7 @@ public class ScannerDeviceTests : IDisposable
         List<RSMScanner> usb;
         List<SPCIScanner> serial;
         Assert.Equal(RSMStatus.RSM_RETURN_SUCCESS, Manager.RSMControl.GetLocalScanners(out usb));
-        Assert.Equal(new[] { "QX900-0007", "VR200-0001" }, usb.Select(s => s.SerialNumber).OrderBy(s => s));
+        Assert.Equal(new[] { "QX900-0007", "VR200-0001", "VR200-0002" }, usb.Select(s => s.SerialNumber).OrderBy(s => s));
         Assert.Equal(RSMStatus.RSM_RETURN_SUCCESS, Manager.RSMControl.GetSerialScanners(out serial));
         Assert.Equal(3, serial.Single().PortNumber);
         Assert.Equal("TL-50", serial.Single().Model);
@@ -86,17 +86,15 @@ public class ScannerDeviceTests : IDisposable
         Edit("usb-VR200-0001.xml", "firmware", "FW-9.0.0");
         Assert.Equal(ScannerObjectStates.InvalidConfiguration, Manager.GetScanner(Usb("VR200-0001")).State);
 
-        Edit("usb-VR200-0001.xml", "firmware", "FW-1.4.0");
-        Edit("usb-VR200-0001.xml", "licensed", "false");
-        RSMScanner device = Usb("VR200-0001");
+        RSMScanner device = Usb("VR200-0002");
         Scanner s = Manager.GetScanner(device);
         Assert.Equal(ScannerObjectStates.ScannedDeviceUnlicensed, s.State);
         Assert.True(s.RawParameterDictionary["140"].IsDefault);
-        string before = Device("usb-VR200-0001.xml").ToString();
+        string before = Device("usb-VR200-0002.xml").ToString();
         Assert.Equal(RSMStatus.RSM_RETURN_UNLICENSED, Manager.LoadConfigurationToScanner(device, Manager.GetScanner(Manager.FindPlugin("VR-200", "FW-1.4.0"))));
-        Assert.Equal(before, Device("usb-VR200-0001.xml").ToString());
+        Assert.Equal(before, Device("usb-VR200-0002.xml").ToString());
 
-        File.Delete(Path.Combine(_Folder, "usb-VR200-0001.xml"));
+        File.Delete(Path.Combine(_Folder, "usb-VR200-0002.xml"));
         Assert.Equal(ScannerObjectStates.DeviceNotFound, Manager.GetScanner(device).State);
     }
 

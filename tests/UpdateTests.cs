@@ -69,7 +69,7 @@ public class UpdateTests : IDisposable
     public void CheckFollowsTheUpdateType()
     {
         Assert.Single(Manager.CheckForUpdates(Info("VR-200", CheckForUpdatesType.ALL_PLUGIN_VERSIONS)));
-        Assert.Empty(Manager.CheckForUpdates(Info("TL-50", CheckForUpdatesType.ALL_PLUGIN_VERSIONS)));
+        Assert.Equal("TL-60", Assert.Single(Manager.CheckForUpdates(Info("TL-50", CheckForUpdatesType.ALL_PLUGIN_VERSIONS))).FullName);
         Assert.Empty(Manager.CheckForUpdates(Info("TL-50", CheckForUpdatesType.PLUGINVERSION_ONLY)));
         Assert.Empty(Manager.CheckForUpdates(Info("VR-200", CheckForUpdatesType.APPLICATION_ONLY)));
     }
