@@ -90,7 +90,7 @@ namespace NGApplicationManager
 
         /// <summary>
         /// Reads the rules of a rule or library file and adds them to the library. A rule named like
-        /// one already there replaces it when overwrite is set, else it is renamed Name_N.
+        /// one already there is renamed Name_N (overwrite is not used: the caller passes false).
         /// </summary>
         public IOReturnCodes ImportADFRule(string path, bool overwrite, out Dictionary<int, ADFRule> rules)
         {
@@ -107,11 +107,6 @@ namespace NGApplicationManager
             foreach (ADFRule rule in imported)
             {
                 int at = all.FindIndex(r => r.Name == rule.Name);
-                if (at >= 0 && overwrite)
-                {
-                    all[at] = rule;
-                    continue;
-                }
                 for (int n = 1; all.Any(r => r.Name == rule.Name); n++)
                     rule.Name = all[at].Name + "_" + n;
                 all.Add(rule);

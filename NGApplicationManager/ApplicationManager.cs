@@ -106,7 +106,7 @@ namespace NGApplicationManager
                     ScannerFamily scannerFamily = ScannerFamilies.FirstOrDefault(f => f.Name == family);
                     if (scannerFamily == null)
                         ScannerFamilies.Add(scannerFamily = new ScannerFamily { Name = family, Picture = picture });
-                    scannerFamily.Models.Add(new ScannerModel { Name = model, Family = scannerFamily, PlugIn = plugIn });
+                    scannerFamily.Models.Add(new ScannerModel { Name = model, PlugIn = plugIn });
                 }
                 if (!plugIn.ScannerPlugInVersionList.ContainsKey(firmware))
                     plugIn.ScannerPlugInVersionList.Add(firmware, new ScannerPlugInVersion

@@ -36,10 +36,5 @@ namespace NGHelp
         {
             _States[tab ?? ""] = state;
         }
-
-        public static HelpScreenState GetTabScreenState(object tab)
-        {
-            return _States.TryGetValue(tab ?? "", out HelpScreenState state) ? state : HelpScreenState.CENMainDefault;
-        }
     }
 }

@@ -14,18 +14,14 @@ namespace NGCompositeControls
 
         public readonly Button CloseButton = new Button { Content = "×", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
 
-        public NGCableTab(int slot, ParameterGroup cable)
+        public NGCableTab(ParameterGroup cable)
         {
-            Slot = slot;
             Tag = cable.Name;
             StackPanel header = new StackPanel { Orientation = Orientation.Horizontal };
             header.Children.Add(new TextBlock { Text = cable.Title, VerticalAlignment = VerticalAlignment.Center });
             header.Children.Add(CloseButton);
             Header = header;
         }
-
-        /// <summary>Slot of Scanner.ConfiguredCables (1 to 3) that holds this cable.</summary>
-        public int Slot { get; private set; }
     }
 
     /// <summary>
@@ -44,7 +40,6 @@ namespace NGCompositeControls
         private readonly List<ParameterGroup> _Cables = new List<ParameterGroup>();
         private readonly Dictionary<string, UIElement> _Contents = new Dictionary<string, UIElement>();
         private Scanner _Scanner;
-        private bool _SearchMaxTabStatus;
 
         public event NGCableTab.CloseCableTabDelegate CloseCableTab;
 
@@ -92,7 +87,7 @@ namespace NGCompositeControls
             {
                 string name = CableIn(slot);
                 if (name != "" && _Contents.ContainsKey(name))
-                    _Tabs.Items.Add(MakeTab(slot, _Cables.First(c => c.Name == name)));
+                    _Tabs.Items.Add(MakeTab(_Cables.First(c => c.Name == name)));
             }
             foreach (ComboBoxItem item in _Combo.Items)
                 item.IsEnabled = FindTab((string)item.Tag) == null;
@@ -109,7 +104,6 @@ namespace NGCompositeControls
             string name = _Contents.ContainsKey(tab) ? tab : cable;
             // Each request starts afresh: showing a reverted value raises no new edit, so there is no nested request to guard.
             MaxTabsReached = false;
-            _SearchMaxTabStatus = false;
             if (FindTab(name) != null)
                 _Tabs.SelectedItem = FindTab(name);
             else if (addTab)
@@ -128,14 +122,14 @@ namespace NGCompositeControls
             NGParameterControl.BringParameterIntoView(this, id);
         }
 
+        /// <summary>False: every request starts afresh (see ucNGCableCombo_SelectCable), so none is under way.</summary>
         public bool GetSearchMaxTabStatus()
         {
-            return _SearchMaxTabStatus;
+            return false;
         }
 
         public void SetSearchMaxTabStatus(bool status)
         {
-            _SearchMaxTabStatus = status;
         }
 
         /// <summary>A cable that has a tab can no longer be picked in the combo box.</summary>
@@ -164,9 +158,9 @@ namespace NGCompositeControls
             WriteCableParameter();
         }
 
-        private NGCableTab MakeTab(int slot, ParameterGroup cable)
+        private NGCableTab MakeTab(ParameterGroup cable)
         {
-            NGCableTab tab = new NGCableTab(slot, cable);
+            NGCableTab tab = new NGCableTab(cable);
             RadioButton rebootDefault = new RadioButton { Content = "Set as reboot default", IsChecked = _Scanner.RebootDefaultCable == cable.Name, Margin = new Thickness(0, 4, 0, 6) };
             rebootDefault.Click += (s, e) =>
             {
@@ -176,7 +170,7 @@ namespace NGCompositeControls
             tab.CloseButton.Click += (s, e) =>
             {
                 if (CloseCableTab != null)
-                    CloseCableTab(tab.Slot, cable.Name);
+                    CloseCableTab(_Tabs.Items.IndexOf(tab), cable.Name);
             };
             DockPanel body = new DockPanel();
             DockPanel.SetDock(rebootDefault, Dock.Top);

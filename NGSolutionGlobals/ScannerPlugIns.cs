@@ -13,7 +13,6 @@ namespace NGSolutionGlobals
     public class ScannerModel
     {
         public string Name { get; set; }
-        public ScannerFamily Family { get; set; }
         public ScannerPlugIn PlugIn { get; set; }
     }
 

@@ -17,7 +17,6 @@ namespace NGConfigTabContent
             ElementNameSort = elementName;
             Screen = screen;
             MainCategory = mainCategory;
-            DataObject = dataObject;
             ElementType = elementType;
             SubCategory = subCategory;
         }
@@ -31,6 +30,5 @@ namespace NGConfigTabContent
         public string MainCategory { get; private set; }
         public string SubCategory { get; private set; }
         public string ElementType { get; private set; }
-        public object DataObject { get; private set; }
     }
 }
