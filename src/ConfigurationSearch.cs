@@ -15,7 +15,7 @@ namespace NGConfigTabContent
     public class ConfigurationSearch : UserControl
     {
         public ItemsControl lvSearch = new ItemsControl();
-        public Expander SearchExp = new Expander();
+        public Expander SearchExp = new Expander { Header = "Search results" };
         TextBox txtSearch = new TextBox { Text = GlobalConstants.SEARCH_BAR_DEFAULT_STRING, Margin = new Thickness(15, 5, 5, 0) };
         TextBlock tbkPermHelp = new TextBlock { Text = "Double-click a result to open its screen.", Visibility = Visibility.Collapsed, Margin = new Thickness(4) };
 
