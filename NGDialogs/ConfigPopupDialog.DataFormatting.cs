@@ -77,9 +77,9 @@ namespace NGDialogs
         /// <summary>The match string as a Code 128 (set B) barcode, to scan when testing the rule.</summary>
         private void ShowTriggerBarcode(string text)
         {
-            if (text.Any(c => c < ' ' || c > '\u007f'))
+            if (text.Length == 0 || text.Any(c => c < ' ' || c > '\u007f'))
             {
-                tbkStatus.Text = "The string holds characters a barcode cannot carry.";
+                tbkStatus.Text = text.Length == 0 ? "The rule has no string to match: there is nothing to encode." : "The string holds characters a barcode cannot carry.";
                 return;
             }
             ZXing.Rendering.PixelData code = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = { Width = 300, Height = 80, Margin = 10 } }.Write(text);
