@@ -1203,6 +1203,8 @@ namespace NGConfigTabContent
                     if (DOMScannerObj.ADFParameterCat != null)
                     {
                         DOMScannerObj.ADFParameterCat.BackupModifyDataState();
+                        if (DOMScannerObj.MDFParameterCat != null && DOMScannerObj.IsMDFSupported)
+                            DOMScannerObj.MDFParameterCat.BackupMDFDataState();
                         ucConfigSummary.SetCurrentMenu(GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_RULE, _SelectedMenuItem);
                         // ADFSetting must be set before SetModifyDataMode, which picks the screen
                         // by switching on it.
@@ -1228,6 +1230,8 @@ namespace NGConfigTabContent
                     if (DOMScannerObj.ADFParameterCat != null)
                     {
                         DOMScannerObj.ADFParameterCat.BackupModifyDataState();
+                        if (DOMScannerObj.MDFParameterCat != null && DOMScannerObj.IsMDFSupported)
+                            DOMScannerObj.MDFParameterCat.BackupMDFDataState();
                         ucConfigSummary.SetCurrentMenu(GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA_PREFIX_SUFFIX, _SelectedMenuItem);
                         DOMScannerObj.ADFParameterCat.ADFSetting = GlobalEnumerations.DataFormattingSettings.ADVANCED_FORMAT_PREFIX_SUFFIX;
                         DOMScannerObj.ClearAdvancedFormattingSettings();
