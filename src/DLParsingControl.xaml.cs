@@ -972,7 +972,12 @@ namespace NGConfigTabContent
                 // afterwards so the next real drop shows the help.
                 IsDateFieldFirstDrop = true; // To avoid two pop-ups
                 IsGenderFieldFirstDrop = true;
+                // The reset keeps parsing's on/off and setting as the screen shows them.
+                bool isEnabled = DOMScannerObj.DLParsingParameterCat.IsEnabled;
+                GlobalEnumerations.DataFormattingSettings setting = DOMScannerObj.DLParsingParameterCat.DLSetting;
                 NGApplicationManager.ApplicationManager.GetManager().ResetToDefaults(DOMScannerObj.DLParsingParameterCat);
+                DOMScannerObj.DLParsingParameterCat.IsEnabled = isEnabled;
+                DOMScannerObj.DLParsingParameterCat.DLSetting = setting;
                 IsDateFieldFirstDrop = false;
                 IsGenderFieldFirstDrop = false;
                 // After a reset the rule matches the defaults, so Set to Default is disabled until
