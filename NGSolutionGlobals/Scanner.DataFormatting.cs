@@ -10,12 +10,13 @@ namespace NGSolutionGlobals
                 ADFParameterCat.Prefix = ADFParameterCat.Suffix = "";
         }
 
-        /// <summary>Removes the ADF rules of every rule set.</summary>
+        /// <summary>Removes the ADF rules of every rule set and the MDF and UDI rules.</summary>
         public void ClearAdvancedFormattingSettings()
         {
             if (ADFParameterCat != null)
                 foreach (ADFRuleSet set in ADFParameterCat.RuleSets.Values)
                     set.Rules.Clear();
+            ClearScriptingCapabilities(ConfigurationGenericActions.NA_OR_ALL_FORMAT_SETTINGS);
         }
 
         /// <summary>

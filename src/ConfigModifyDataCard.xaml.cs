@@ -751,7 +751,7 @@ namespace NGConfigTabContent
                 (cmnuActions.Items[0] as MenuItem).IsEnabled = true;
                 (cmnuActions.Items[1] as MenuItem).IsEnabled = true;
                 (cmnuActions.Items[4] as MenuItem).IsEnabled = true;
-                if (ApplicationManager.GetManager().ClipBoard.AdvancedDataFormattingAction != null)
+                if (ApplicationManager.GetManager().ClipBoard.AdvancedDataFormattingAction != null && _CurrectRule.HasActionType(ApplicationManager.GetManager().ClipBoard.AdvancedDataFormattingAction))
                 {
                     (cmnuActions.Items[2] as MenuItem).IsEnabled = true;
                     (cmnuActions.Items[3] as MenuItem).IsEnabled = true;
@@ -760,7 +760,7 @@ namespace NGConfigTabContent
             }
             else
             {
-                if (ApplicationManager.GetManager().ClipBoard.AdvancedDataFormattingAction != null)
+                if (ApplicationManager.GetManager().ClipBoard.AdvancedDataFormattingAction != null && _CurrectRule.HasActionType(ApplicationManager.GetManager().ClipBoard.AdvancedDataFormattingAction))
                 {
                     (cmnuActions.Items[2] as MenuItem).IsEnabled = true;
                     cmnuActions.Visibility = Visibility.Visible;

@@ -56,7 +56,16 @@ public class DataFormattingTests
     }
 
     [Fact]
-    public void OnlyRulesMakeTheADFAndMDFCategoriesNonDefault()
+    public void PastedActionFitsOnlyARuleWhosePlugInHasItsType()
+    {
+        ADFRule newer = NewScannerRule(NewScanner().ADFParameterCat), older = NewScannerRule(NewScanner("FW-1.2.0").ADFParameterCat);
+        ADFAction pause = Action(newer, "pause", "5");
+        Assert.True(newer.HasActionType(pause));
+        Assert.False(older.HasActionType(pause));
+    }
+
+    [Fact]
+    public void OnlyRulesMakeTheADFAndMDFCategoriesNonDefaultAndNoneClearsThem()
     {
         Scanner scanner = NewScanner();
         scanner.ADFParameterCat.ADFSetting = DataFormattingSettings.COMPLEX_EXISTING;
@@ -66,6 +75,8 @@ public class DataFormattingTests
         NewScannerRule(scanner.ADFParameterCat);
         scanner.MDFParameterCat.RuleSets[0].AddRule(new MDFRule { Name = "Pair", Barcodes = { "Code 128" } });
         Assert.False(scanner.ADFParameterCat.IsDefault || scanner.MDFParameterCat.IsDefault);
+        scanner.ClearAdvancedFormattingSettings();
+        Assert.True(scanner.ADFParameterCat.IsDefault && scanner.MDFParameterCat.IsDefault);
     }
 
     [Fact]

@@ -96,6 +96,9 @@ namespace NGSolutionGlobals
             return ret;
         }
 
+        /// <summary>True when the rule's plug-in has the action's type; a rule holding another type is dropped when read back.</summary>
+        public bool HasActionType(ADFAction action) { return GlobalData.ActionTypes.ContainsKey(action.Type); }
+
         public ADFReturnCodes EditAction(int index, ADFAction action)
         {
             ADFReturnCodes ret = CheckActions(ActionMemoryUsed - _Actions[index].Memory + action.Memory);
