@@ -134,7 +134,7 @@ namespace NGApplicationManager
 
         /// <summary>
         /// Opens a configuration file. The State tells the outcome: InvalidConfiguration (not a
-        /// configuration), ConfigFileClassUnsupported, ConfigFileVersionUnsupported, DeviceNotFound
+        /// configuration or damaged), ConfigFileClassUnsupported, ConfigFileVersionUnsupported, DeviceNotFound
         /// (no plug-in of the model), InvalidLoadedConfigurationFirmware (firmware newer than any
         /// installed plug-in; the latest is used), InvalidWithNewerConfigurationData (parameters the
         /// plug-in does not know), Valid.
@@ -168,7 +168,14 @@ namespace NGApplicationManager
                 if (CompareFirmware(firmware, plugin.Firmware) == GlobalEnumerations.FirmwareCompareReturnCodes.GATEWAY_FIRMWARE_IS_HIGHER)
                     scanner.State = GlobalEnumerations.ScannerObjectStates.InvalidLoadedConfigurationFirmware;
             }
-            scanner.LoadConfigurationXml(root);
+            try
+            {
+                scanner.LoadConfigurationXml(root);
+            }
+            catch (Exception)
+            {
+                return new Scanner();
+            }
             scanner.ConfigFileName = file;
             return scanner;
         }

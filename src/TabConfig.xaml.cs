@@ -563,6 +563,7 @@ namespace NGConfigTabContent
                     ConfigModifyContentScreen.UpdateRuleView();
                 if (retCode == IOReturnCodes.NOERROR)
                 {
+                    DOMScannerObj.ConfigFileName = FilePath;
                     // The recent-files list is refreshed only after a successful write. This
                     // handler has no null check, so the owner is expected to subscribe before any
                     // save.
@@ -1376,7 +1377,7 @@ namespace NGConfigTabContent
             }
             bool bCheckSave = false;
             // Any of these states closes the tab at once through the close request, so no summary
-            // screen is shown for them.
+            // screen is shown for them. A newer firmware is warned of and opens on the latest plug-in.
             switch (this.DOMScannerObj.State)
             {
                 case ScannerObjectStates.InvalidConfiguration:
@@ -1395,6 +1396,10 @@ namespace NGConfigTabContent
                 case ScannerObjectStates.InvalidWithNewerConfigurationData:
                     ShowMessageDialog(MessageDialogType.ERROR_INVALID_CONFIGURATION_MISSING_PARAMETER, null);  //Bug 5303 - Missing Parameter ID warning popup is not showing even though an invalid config is selected
                     bCheckSave = true;
+                    break;
+                case ScannerObjectStates.InvalidLoadedConfigurationFirmware:
+                    ShowOutdatedConfigError();
+                    DOMScannerObj.State = ScannerObjectStates.Valid;
                     break;
             }
             if (bCheckSave)

@@ -55,18 +55,21 @@ public class ScannerModelTests
         Assert.Empty(TriggerParameterSettings.SetParamValues_NewValue("141", "0x01", ref s));
     }
 
-    [Fact]
-    public void SavedConfigurationOpensEqual()
+    public static IEnumerable<object[]> InstalledPlugIns => Manager.ScannerPlugIns.SelectMany(p => p.ScannerPlugInVersionList.Values).Where(v => v.IsAvailable).Select(v => new object[] { v.FullName, v.Firmware });
+
+    [Theory]
+    [MemberData(nameof(InstalledPlugIns))]
+    public void SavedConfigurationOpensEqual(string model, string firmware)
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
-        Scanner s = NewScanner();
+        Scanner s = NewScanner(model, firmware);
         s.ConfigName = "Front desk";
         s.Notes = "Line one\nLine two";
         s.RawParameterDictionary["310"].SetCurrentValue("0x0b");
         s.ConfigOptionsDictionary["P1"].SetCurrentValue("0x01");
         s.ConfiguredCables[2] = "RS232";
-        s.DecodeImageConfiguration.SetSelectedBarcodes(new List<string> { "PDF417" });
-        s.RawParameterDictionary["1755"].SetCurrentValue("0x00 0x0f 0x1f 0x4e 0x1f 0x4e");
+        s.DecodeImageConfiguration?.SetSelectedBarcodes(new List<string> { "PDF417" });
+        s.DecodeImageConfiguration?.CodeParameter.SetCurrentValue("0x00 0x0f 0x1f 0x4e 0x1f 0x4e");
         string path = Path.Combine(folder, "desk.scncfg");
 
         Assert.Equal(IOReturnCodes.NOERROR, Manager.SaveScannerConfiguration(s, path));
@@ -76,7 +79,7 @@ public class ScannerModelTests
         Assert.Equal(path, opened.ConfigFileName);
         Assert.Equal(s.ToConfigurationXml().ToString(), opened.ToConfigurationXml().ToString());
         Assert.Equal(1, opened.RawParameterGroups["CABLE"].VariationFromDefault);
-        Assert.Equal("PDF417", opened.DecodeImageConfiguration.GetStateOfCodeSelection());
+        Assert.Equal(s.DecodeImageConfiguration?.GetStateOfCodeSelection(), opened.DecodeImageConfiguration?.GetStateOfCodeSelection());
         Assert.True(File.Exists(Manager.SaveScannerConfiguration(s)));
     }
 
@@ -93,6 +96,7 @@ public class ScannerModelTests
         string good = NewScanner().ToConfigurationXml().ToString();
 
         Assert.Equal(ScannerObjectStates.InvalidConfiguration, Open("not xml"));
+        Assert.Equal(ScannerObjectStates.InvalidConfiguration, Open(System.Text.RegularExpressions.Regex.Replace(good, "<modified>.*</modified>", "<modified>x</modified>")));
         Assert.Equal(ScannerObjectStates.ConfigFileClassUnsupported, Open(good.Replace(Scanner.FileClass, "other")));
         Assert.Equal(ScannerObjectStates.ConfigFileVersionUnsupported, Open(good.Replace("format=\"1\"", "format=\"2\"")));
         Assert.Equal(ScannerObjectStates.DeviceNotFound, Open(good.Replace("VR-200", "XX-1")));

@@ -166,7 +166,7 @@ namespace NGSolutionGlobals
         public XElement ToXml()
         {
             return new XElement("MDFParaCat", new XAttribute("setting", MDFSetting),
-                new XElement("ps", new XAttribute("time", PreferredSymbol.PrioritizationTime), new XAttribute("override", PreferredSymbol.MulticodeOverride),
+                PreferredSymbol == null ? null : new XElement("ps", new XAttribute("time", PreferredSymbol.PrioritizationTime), new XAttribute("override", PreferredSymbol.MulticodeOverride),
                     new XAttribute("enabled", PreferredSymbol.IsEnabled), PreferredSymbol.SelectedBarcodes.Select(b => new XElement("barcode", b))),
                 RuleSets.Values.Select(s => new XElement("ruleset", new XAttribute("index", s.Index),
                     s.Rules.Select(r => new XElement("rule", new XAttribute("name", r.Name ?? ""), r.Barcodes.Select(b => new XElement("barcode", b)))))));
