@@ -693,9 +693,8 @@ namespace NGConfigTabContent
                     txtString.Text = "";
                     return;
                 }
-                // The rule checks memory before accepting the text. On a criteria-memory failure
-                // the box goes back to the stored value. On a total-memory failure the box is left
-                // showing the rejected text.
+                // The rule checks memory before accepting the text. On a criteria-memory or
+                // total-memory failure the box goes back to the stored value.
                 ADFReturnCodes ret = _CurrectRule.SetStringToMatch(txtString.Text);
                 if (ret == ADFReturnCodes.Success)
                     NotifyChanges();
@@ -713,6 +712,7 @@ namespace NGConfigTabContent
                     mg.SetMessageDialogType(MessageDialogType.ExceededRuleTotalMemoryLimit, _TotalADFMemory.ToString());
                     mg.Owner = ApplicationManager.GetManager().MainWindowObject as Window;
                     mg.ShowDialog();
+                    txtString.Text = _CurrectRule.StringToMatch;
                 }
                 else
                 {

@@ -534,10 +534,10 @@ namespace NGConfigTabContent
             this.ShowADFMenu(); // Once a rule is created, hide the intro screen, and display the controls.
             ucConfigModifyDataCardOrganiser.CreateNewDataCard(rule, comboRuleList.Items.Count);
             CardCount++;
-            // Create is disabled after a new rule; choosing an entry in the rule list turns it
-            // back on.
-            ucNavigationMenu.btnCreateNewRule.IsEnabled = false;
             comboRuleList.SelectedIndex = comboRuleList.Items.Count - 1;
+            // Create is disabled after a new rule, past the selection above that enables it;
+            // choosing an entry in the rule list turns it back on.
+            ucNavigationMenu.btnCreateNewRule.IsEnabled = false;
 
             ucNavigationMenu.SetADFRuleCount(this.GlobalScanner.ADFParameterCat);
         }

@@ -687,10 +687,10 @@ namespace NGConfigTabContent
                     }
 
 
-                    // Keeping MDF data is offered when MDF rules exist, or when MDF has
-                    // non-default prefix/suffix values while UDI is still default. Keeping them
-                    // reselects rdoMDF.
-                    if (!GlobalScanner.MDFParameterCat.IsDefault || (!GlobalScanner.MDFParameterCat.IsPSDefault() && GlobalScanner.UdiParameterCat.IsDefault))
+                    // Keeping MDF data is offered, where the scanner has MDF, when MDF rules exist,
+                    // or when MDF has non-default prefix/suffix values while UDI is still default.
+                    // Keeping them reselects rdoMDF.
+                    if (GlobalScanner.MDFParameterCat != null && (!GlobalScanner.MDFParameterCat.IsDefault || (!GlobalScanner.MDFParameterCat.IsPSDefault() && GlobalScanner.UdiParameterCat.IsDefault)))
                     {
                         if (ShowDialog(MessageDialogType.KEEP_MDF_DATA))
                         {

@@ -487,7 +487,7 @@ namespace NGConfigTabContent
         {
             // A modify data request is passed on only when some data formatting category exists.
             // Otherwise the request is dropped.
-            if (DOMScannerObj.ADFParameterCat != null || (DOMScannerObj.DLParsingParameterCat != null && DOMScannerObj.DLParsingParameterCat.IsSupported) || DOMScannerObj.MDFParameterCat != null)
+            if (DOMScannerObj.ADFParameterCat != null || (DOMScannerObj.DLParsingParameterCat != null && DOMScannerObj.DLParsingParameterCat.IsSupported) || DOMScannerObj.MDFParameterCat != null || DOMScannerObj.UdiParameterCat != null)
             {
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.ModifyData);
             }

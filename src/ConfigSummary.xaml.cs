@@ -606,17 +606,15 @@ namespace NGConfigTabContent
         private void SetNotesText(string notes)
         {
             int MaxNoteSize = 100;
-            // The length is taken from the trimmed text but the substring from the untrimmed text.
-            // With leading spaces the split point shifts, and the substring can end before the
-            // real end of the notes.
+            // The length, the check and the split all use the trimmed text.
             int TrimSize = notes.Trim().Length;
             int MaxNameChars = 22; // whats the max name characters count per    
             if (TrimSize > MaxNameChars)
             {
                 if (!notes.Trim().Substring(0, MaxNameChars).Contains(" "))
                 {
-                    notes = notes.Substring(0, MaxNameChars) + Environment.NewLine +
-                        notes.Substring(MaxNameChars, (TrimSize - MaxNameChars));
+                    notes = notes.Trim().Substring(0, MaxNameChars) + Environment.NewLine +
+                        notes.Trim().Substring(MaxNameChars, (TrimSize - MaxNameChars));
 
                 }
             }

@@ -53,6 +53,9 @@ namespace NGConfigTabContent
                     mnu.gdBackMenu.Visibility = Visibility.Collapsed;
                     mnu.gdRefreshMenu.Visibility = Visibility.Collapsed;
                     mnu.gdConfigMenu.Visibility = Visibility.Visible;
+                    mnu.mniConfigSaveToPC.Visibility = mnu.mniConfigGenerateBC.Visibility = mnu.mniPrintExportParameterReport.Visibility = Visibility.Visible;
+                    mnu.mniConfigLoad2Scanner.Visibility = mnu.mniEmailBarcode.Visibility = Visibility.Visible;
+                    mnu.mniNewRule.Visibility = mnu.mniImportRules.Visibility = mnu.mniExportLibrary.Visibility = mnu.mniRefreshLibrary.Visibility = Visibility.Collapsed;
                     break;
 
                 case ViewState.LEADING_SCREENS:

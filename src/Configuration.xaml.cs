@@ -1182,9 +1182,9 @@ namespace NGConfigTabContent
                     break;
 
                 case GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA:
-                    // The modify-data screen is opened only if ADF, supported DL parsing or MDF
-                    // exists. Otherwise the request does nothing.
-                    if ((DOMScannerObj.ADFParameterCat != null) || ((DOMScannerObj.DLParsingParameterCat != null) && (DOMScannerObj.DLParsingParameterCat.IsSupported)) || (DOMScannerObj.MDFParameterCat != null))
+                    // The modify-data screen is opened only if ADF, supported DL parsing, MDF or
+                    // UDI exists. Otherwise the request does nothing.
+                    if ((DOMScannerObj.ADFParameterCat != null) || ((DOMScannerObj.DLParsingParameterCat != null) && (DOMScannerObj.DLParsingParameterCat.IsSupported)) || (DOMScannerObj.MDFParameterCat != null) || (DOMScannerObj.UdiParameterCat != null))
                     {
                         ucConfigSummary.SetCurrentMenu(GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA, _SelectedMenuItem);
                         //If we are not on the wizard, show basic ADF Screen instead

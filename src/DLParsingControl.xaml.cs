@@ -828,8 +828,7 @@ namespace NGConfigTabContent
         #region Dispose
 
         /// <summary>
-        /// This removes the handlers added in InitParams, except the ShowNoInputDrag handler, which
-        /// stays subscribed.
+        /// This removes the handlers added in InitParams.
         /// </summary>
         public void UnregisterEvents()
         {
@@ -839,6 +838,7 @@ namespace NGConfigTabContent
                 chboxEnableDLParsing.Unchecked -= new System.Windows.RoutedEventHandler(this.chboxEnableDLParsing_Checked);
                 ((INotifyCollectionChanged)outputFields.Items).CollectionChanged -= ListBox_CollectionChanged;
                 DOMScannerObj.DLParsingParameterCat.IsDefaultChanged -= DLParsingParameterCat_IsDefaultChanged;
+                DragDropManager.ShowNoInputDrag -= DragDropManager_ShowNoInputDrag;
             }
             catch (Exception)
             {

@@ -149,10 +149,11 @@ namespace NGConfigTabContent
 					// Selecting the new item raises SelectionChanged, which sees _IsNewRule and
 					// loads the rule without a save prompt.
 					lsRules.SelectedIndex = lsRules.Items.Count - 1;
-					// The new rule is written to the library at once, so it counts as saved.
-					SaveLibrary();
-					(lsRules.Items[lsRules.SelectedIndex] as ADFRule).IsSavedToLibrary = true;
-					btnSave.IsEnabled = false;
+					// The new rule is written to the library at once, so it counts as saved when
+					// the write succeeds.
+					bool lSaved = SaveLibrary();
+					(lsRules.Items[lsRules.SelectedIndex] as ADFRule).IsSavedToLibrary = lSaved;
+					btnSave.IsEnabled = !lSaved;
 					NewRuleCount++;
 				}
 			}
@@ -336,9 +337,10 @@ namespace NGConfigTabContent
 			dlg.ShowDialog();
 		}
 		/// <summary>
-		/// Only the listed save failures show a dialog. Other results pass silently.
+		/// Only the listed save failures show a dialog. Other results pass silently. Returns
+		/// whether the library was written.
 		/// </summary>
-		private void SaveLibrary()
+		private bool SaveLibrary()
 		{
 			IOReturnCodes lReturn = ApplicationManager.GetManager().SaveADFLibrary(this._RuleLibraryData);
 			if ((lReturn == IOReturnCodes.ADF_Library_Save_Io_Error) ||
@@ -349,6 +351,7 @@ namespace NGConfigTabContent
 			{
 				ShowFileIOError(lReturn, IOCategory.ADFLibrary);
 			}
+			return lReturn == IOReturnCodes.ADF_Library_Save_OK;
 		}
 		/// <summary>
 		/// Saves the whole library, not just one rule. The rule is marked saved only on
@@ -552,9 +555,9 @@ namespace NGConfigTabContent
 				// As with a new rule, the copy is selected and then the whole library is saved
 				// immediately.
 				lsRules.SelectedIndex = lsRules.Items.Count - 1;
-				SaveLibrary();
-				(lsRules.Items[lsRules.SelectedIndex] as ADFRule).IsSavedToLibrary = true;
-				btnSave.IsEnabled = false;
+				bool lSaved = SaveLibrary();
+				(lsRules.Items[lsRules.SelectedIndex] as ADFRule).IsSavedToLibrary = lSaved;
+				btnSave.IsEnabled = !lSaved;
 			}
 		}
 		private void btnExport_Click(object sender, RoutedEventArgs e)
@@ -600,8 +603,9 @@ namespace NGConfigTabContent
 				ucConfigTabMenu.mniExportLibrary.IsEnabled = false;
 				ucConfigTabMenu.mniRefreshLibrary.IsEnabled = false;
 			}
-			// The library is saved even when deletion was declined.
-			this.SaveLibrary();
+			// The library is saved only when the rule was deleted.
+			if (dlg.ActionType == MessageActionType.Yes)
+				this.SaveLibrary();
 		}
 
 		/// <summary>

@@ -202,12 +202,13 @@ namespace NGConfigTabContent
 
         /// <summary>
         /// This sits on the root Grid's PreviewMouseDown, so a press on the change button also
-        /// reaches here before the button's Click. A single click on the button can therefore raise
-        /// the event twice.
+        /// reaches here before the button's Click; that press is left to the Click, so one click
+        /// raises the event once.
         /// </summary>
         private void spFileNameNotes_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.FilenameAndNotes);
+            if (!btnChangeFileNameNotes.IsMouseOver)
+                RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.FilenameAndNotes);
         }
     }
 }

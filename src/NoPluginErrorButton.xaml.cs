@@ -20,15 +20,14 @@ namespace NGConfigTabContent
         #region Members
         /// <summary>
         /// Plugin shown on this button; every method here reads its fields, so it must be set
-        /// before InitializeErrorButton runs.
+        /// before InitializeErrorButton runs, which fills nothing without it.
         /// </summary>
         private ScannerPlugIn _CurrentPlugin;
         #endregion
 
         #region Constructors
         /// <summary>
-        /// InitializeErrorButton reads _CurrentPlugin, which this constructor leaves null, so it
-        /// throws at construction.
+        /// Leaves _CurrentPlugin null, so InitializeErrorButton fills nothing.
         /// </summary>
         public NoPluginErrorButton()
         {
@@ -88,6 +87,8 @@ namespace NGConfigTabContent
 
         private void InitializeErrorButton()
         {
+            if (_CurrentPlugin == null)
+                return;
             System.Windows.Media.Imaging.BitmapImage imgTorlalio = new System.Windows.Media.Imaging.BitmapImage();
 
             imgTorlalio.BeginInit();

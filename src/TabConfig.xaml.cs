@@ -303,8 +303,8 @@ namespace NGConfigTabContent
                             if (ApplicationManager.GetManager().Is2DBarcodeTypeSupported(DOMScannerObj))
                             {
                                 // The wait cursor is set before a call that can take a while. It
-                                // is put back only when EmailBarCodes returns normally; an
-                                // exception goes to the catch below with the cursor unchanged.
+                                // is put back when EmailBarCodes returns, or by the catch below
+                                // when it throws.
                                 Mouse.OverrideCursor = Cursors.Wait;
                                 UpdateConfigModifiedDate();
                                 EmailBarCodes();
@@ -363,6 +363,7 @@ namespace NGConfigTabContent
                 {
                     // A failure leaves the saved state as it was; the close path asks before
                     // closing unsaved data.
+                    Mouse.OverrideCursor = Cursors.Arrow;
                     this.ShowApplicationError();
                 }
             }
@@ -416,7 +417,8 @@ namespace NGConfigTabContent
             {
               // Before loading to the scanner, the user is asked to save only if there are unsaved
               // changes and at least one valid MDF rule set. A save from the prompt marks the tab
-              // saved only when it succeeds.
+              // saved only when it succeeds; without the prompt the saved state stays as it is.
+              IsConfigSavedEarlier = IsSaved;
               if (!IsSaved &&isValidMdfRulesAvailable())
                     IsConfigSavedEarlier=ShowSaveMDFConfigMsg();
                 SaveNameAndNotes();
@@ -425,6 +427,9 @@ namespace NGConfigTabContent
                 if (ConfigModifyContentScreen != null)
                     ConfigModifyContentScreen.UpdateRuleView();
                 ClearConfigurationStack(false);
+                // This runs last because the load steps above can change the saved state. The flag
+                // is then set to the state before the load, or to the result of the prompted save.
+                IsSaved = IsConfigSavedEarlier;
             }
         }
 
@@ -450,8 +455,9 @@ namespace NGConfigTabContent
             if (d.ActionType == MessageActionType.ACTION_OK)
             {
                 
+                // The save marks the tab saved only when the file was written.
                 RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions.MENU_CONFIG_SAVE);
-                return true;
+                return this.IsSaved;
             }
             return false;
         }
@@ -1126,7 +1132,7 @@ namespace NGConfigTabContent
                     Trace.Write("New approach image library specific plug-in config summary page loading " + sw1.Elapsed.Hours + " Hours, " + sw1.Elapsed.Minutes + " Minutes and " + sw1.Elapsed.Seconds + ". this amounts to a total of " + sw1.Elapsed.TotalMilliseconds + " ms");
                     this.ucConfigTabMenu.CurrentView = ConfigTabMenu.ViewState.CONFIG_DEF;
                     // Load to Scanner is turned off when a valid scanner object does not support
-                    // the EDT protocol. This control never turns it back on.
+                    // the EDT protocol. Only the menu's switch into this view turns it back on.
                     if ((this.DOMScannerObj.State.Equals(ScannerObjectStates.Valid)) && (!(this.DOMScannerObj.SupportedEProgrammingProtocols.Contains(EConfigurationProtocols.EDT))))
                         this.ucConfigTabMenu.DisableLoadToScanner = true;
                     break;
@@ -1625,6 +1631,10 @@ namespace NGConfigTabContent
 
         private void ShowModifyConfigurationView()
         {
+            // A modify screen still loaded is replaced by the new one.
+            if (this.ConfigModifyContentScreen != null)
+                this.grdConfigUserController.Children.Remove(this.ConfigModifyContentScreen);
+            this.LoadedScreens.Remove(ScreenType.ConfigModify);
             // Both branches set the new screen to WIZARD mode. The branches differ only in the
             // starting action passed to the constructor and in the dynamic-page title.
             if(this.CurrentWizardMode == NGSolutionGlobals.GlobalEnumerations.ConfigWizardMode.WIZARD)

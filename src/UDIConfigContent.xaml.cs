@@ -93,7 +93,9 @@ namespace NGConfigTabContent
         private void UpdateParsingStanderds(ObservableCollection<UDIStandard> ParsingStanderds)
         {
             // Items must be empty before SetScanner assigns ItemsSource, since WPF throws when
-            // ItemsSource is set while Items has entries.
+            // ItemsSource is set while Items has entries; a previous scanner's ItemsSource is
+            // released first, as Items cannot be cleared while it is in use.
+            ucConfigHeaderContent.cmbParsingStandard.ItemsSource = null;
             ucConfigHeaderContent.cmbParsingStandard.Items.Clear();
             Scanner globalScanner = this.GlobalScanner;
             ucConfigHeaderContent.SetScanner(ref globalScanner);
