@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using System.Collections.Generic;
 using NGSolutionGlobals;
 using static NGSolutionGlobals.GlobalEnumerations;
 using NGApplicationManager;
@@ -267,7 +266,7 @@ namespace NGConfigTabContent
 			if ((this._RuleLeaving != null) && (this._RuleLeaving.IsSavedToLibrary == false))
 			{
 				MessageDialog dlg = new MessageDialog();
-				dlg.SetMessageDialogType(MessageDialogType.SaveRuleChanges, (object)this._RuleLeaving.Name);
+				dlg.SetMessageDialogType(MessageDialogType.SaveRuleChanges, this._RuleLeaving.Name);
 				dlg.Owner = ApplicationManager.GetManager().MainWindowObject as Window;
 				dlg.ShowDialog();
 				switch (dlg.ActionType)
@@ -325,7 +324,7 @@ namespace NGConfigTabContent
 		private void ShowRuleNameDuplicateError(string name)
 		{
 			MessageDialog dlg = new MessageDialog();
-			dlg.SetMessageDialogType(MessageDialogType.AdfLibraryRuleNameInvalidDuplicate, (object)name);
+			dlg.SetMessageDialogType(MessageDialogType.AdfLibraryRuleNameInvalidDuplicate, name);
 			dlg.Owner = ApplicationManager.GetManager().MainWindowObject as Window;
 			dlg.ShowDialog();
 		}
