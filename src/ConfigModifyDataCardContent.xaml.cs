@@ -666,7 +666,7 @@ namespace NGConfigTabContent
             {
                 // EnumeratedValue is boxed and then unboxed to the enum; this assumes it holds an
                 // InCardRuleActions value.
-                switch ((GlobalEnumerations.InCardRuleActions)(object)_CardArgs.EnumeratedValue)
+                switch ((GlobalEnumerations.InCardRuleActions)_CardArgs.EnumeratedValue)
                 {
                     case GlobalEnumerations.InCardRuleActions.DeleteRule:
                         // ControlHash must match the rule's GetHashCode, which is how the rule

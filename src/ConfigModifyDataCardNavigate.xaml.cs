@@ -135,7 +135,7 @@ namespace NGConfigTabContent
             NGSolutionGlobals.NGDynamicRoutedEventArgs newOrgaEventArgs =
                 new NGSolutionGlobals.NGDynamicRoutedEventArgs();
             newOrgaEventArgs.ControlHash = this.RuleHash;
-            newOrgaEventArgs.EnumeratedValue = (object)ActionType;
+            newOrgaEventArgs.EnumeratedValue = ActionType;
 
             newOrgaEventArgs.RoutedEvent = ADFRuleCardEvent;
             newOrgaEventArgs.Source = this;
