@@ -411,7 +411,7 @@ namespace NGConfigTabContent
             if (_IsReadOnly == true)
                 return;
             if(this.IsLoaded)
-                spnCodeLenngthValue.IsEnabled = (comCodeLengthValue.SelectedIndex == 0) ? false : true;
+                spnCodeLenngthValue.IsEnabled = comCodeLengthValue.SelectedIndex != 0;
             NotifyChanges();
         }
         private void comStringPosition_SelectionChanged(object sender, SelectionChangedEventArgs e)
