@@ -440,8 +440,8 @@ namespace NGConfigTabContent
                 List<ADFBarcode> barcodes = new List<ADFBarcode>();
                 List<string> returnArray = cpd.ReturnDataObject as List<string>;
                 if (returnArray != null)
-                    for (int barcode = 0; barcode < returnArray.Count; barcode++)
-                        barcodes.Add(GetBarcodeObject(returnArray[barcode]));
+                    for (int i = 0; i < returnArray.Count; i++)
+                        barcodes.Add(GetBarcodeObject(returnArray[i]));
                 ADFReturnCodes ret = _CurrectRule.SetSelectedBarcodes(barcodes);
                 if (ret == ADFReturnCodes.Success)
                 {
