@@ -150,10 +150,10 @@ namespace NGConfigTabContent
         /// </summary>
         private void ResetNavigationButtons()
         {
-            int MaxIndex = 0;
+            int CardIndex = 0;
             foreach (UIElement Item in spMDCardArranger.Children)
             {
-                if (MaxIndex == 0)
+                if (CardIndex == 0)
                 {
                     (Item as ConfigModifyDataCard).IsFirstCard = true;
                     if (spMDCardArranger.Children.Count == 1)
@@ -166,7 +166,7 @@ namespace NGConfigTabContent
                         (Item as ConfigModifyDataCard).IsLastCard = false;
                     }
                 }
-                else if (MaxIndex == spMDCardArranger.Children.Count - 1)
+                else if (CardIndex == spMDCardArranger.Children.Count - 1)
                 {
                     (Item as ConfigModifyDataCard).IsLastCard = true;
                     (Item as ConfigModifyDataCard).IsFirstCard = false;
@@ -177,7 +177,7 @@ namespace NGConfigTabContent
                     (Item as ConfigModifyDataCard).IsFirstCard = false;
                 }
 
-                MaxIndex++;
+                CardIndex++;
             }
         }
 
