@@ -358,17 +358,17 @@ namespace NGConfigTabContent
                         // Each standard is matched to its radio by AttributeID: "881" shows
                         // rdoUDI, "882" shows rdoGS1, and "883" shows rdoICC. Any other ID leaves
                         // all three hidden.
-                        foreach (UDIStandard kvp in GlobalScanner.UdiParameterCat.ParsingStandards.Values)
+                        foreach (UDIStandard standard in GlobalScanner.UdiParameterCat.ParsingStandards.Values)
                         {
-                            if (kvp.AttributeID == "881")
+                            if (standard.AttributeID == "881")
                             {
                                 rdoUDI.Visibility = System.Windows.Visibility.Visible;
                             }
-                            else if (kvp.AttributeID == "882")
+                            else if (standard.AttributeID == "882")
                             {
                                 rdoGS1.Visibility = System.Windows.Visibility.Visible;
                             }
-                            else if (kvp.AttributeID == "883")
+                            else if (standard.AttributeID == "883")
                             {
                                 rdoICC.Visibility = System.Windows.Visibility.Visible;
                             }
