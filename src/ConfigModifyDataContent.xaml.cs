@@ -114,21 +114,21 @@ namespace NGConfigTabContent
             // non-default MDF takes precedence over UDI when choosing which radio to check.
             if ((GlobalScanner.MDFParameterCat != null && GlobalScanner.MDFParameterCat.IsValid) || (GlobalScanner.UdiParameterCat != null && GlobalScanner.UdiParameterCat.IsSupported))
             {
-                bool MDFselected = false;
+                bool multicodeSelected = false;
 
                 if (GlobalScanner.MDFParameterCat != null && !GlobalScanner.MDFParameterCat.IsDefault)
                 {
-                    MDFselected = true;
+                    multicodeSelected = true;
                     rdoMDF.IsChecked = true;
                 }
                 else if (GlobalScanner.UdiParameterCat != null && !GlobalScanner.UdiParameterCat.IsDefault)
                 {
-                    MDFselected = true;
+                    multicodeSelected = true;
                     rdoUDI.IsChecked = true;
                 }
 
 
-                if (MDFselected)
+                if (multicodeSelected)
                 {
                     imgMulticode.Visibility = Visibility.Visible;
                     tblMulticodeNote.Text = NGConfigTabContent.Properties.NGConfigTabContentRes.RulePresent;
