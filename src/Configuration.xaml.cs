@@ -780,7 +780,7 @@ namespace NGConfigTabContent
                         {
                             //Raise event to show MessageDialog. 1) save singulation parameter values then apply 2)Do not save.
                             MessageDialog messageSaveCurrent = new MessageDialog();
-                            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.SAVECURRENTSINGULATION_FORSCANTONE, (object)arguments.ErrorTitle, (object)arguments.ErrorText);
+                            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.SAVECURRENTSINGULATION_FORSCANTONE, arguments.ErrorTitle, arguments.ErrorText);
                             messageSaveCurrent.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
                             messageSaveCurrent.ShowDialog();
                             if (messageSaveCurrent.ActionType == GlobalEnumerations.MessageActionType.YES_BUTTON)
@@ -830,7 +830,7 @@ namespace NGConfigTabContent
         private void ShowScanToneError(string title, string text)
         {
             MessageDialog messageSaveCurrent = new MessageDialog();
-            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.SCANTONE_ERROR, (object)title, (object)text);
+            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.SCANTONE_ERROR, title, text);
             messageSaveCurrent.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
             messageSaveCurrent.ShowDialog();
         }
@@ -904,7 +904,7 @@ namespace NGConfigTabContent
                     break;
 
                 case GlobalEnumerations.PreferredSymbolActions.ERROR:
-                    MessagesForVariants.SetMessageDialogType(GlobalEnumerations.MessageDialogType.ERROR_INFOMESSAGE, arguments.NewValue, (object)Properties.NGConfigTabContentRes.PreferredSymbolPrio_Message);
+                    MessagesForVariants.SetMessageDialogType(GlobalEnumerations.MessageDialogType.ERROR_INFOMESSAGE, arguments.NewValue, Properties.NGConfigTabContentRes.PreferredSymbolPrio_Message);
                     MessagesForVariants.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
                     MessagesForVariants.ShowDialog();
                     break;
@@ -966,7 +966,7 @@ namespace NGConfigTabContent
         private void ShowPSMemoryExceedDialog(MDFGlobalData globalData)
         {
             MessageDialog messageSaveCurrent = new MessageDialog();
-            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.PREFERRED_SYMBOL_MEMORY_EXCEED, (object)DOMScannerObj.MDFParameterCat.Memory.ToString());
+            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.PREFERRED_SYMBOL_MEMORY_EXCEED, DOMScannerObj.MDFParameterCat.Memory.ToString());
             messageSaveCurrent.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
             messageSaveCurrent.ShowDialog();
         }
