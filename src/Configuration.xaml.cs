@@ -513,7 +513,7 @@ namespace NGConfigTabContent
         private string FillRestOfCodeTypes(ConfigPopupDialog DialogShowing)
         {
             int countOfStubs = 0;
-            StringBuilder sbCode23 = new StringBuilder();
+            StringBuilder sbCodes = new StringBuilder();
             List<string> returnCodeTypes = DialogShowing.ReturnDataObject as List<string>;
             // Padding keeps the code list at MaxAllowedCodeTypes entries. Example: maximum 5 with
             // 2 selected gives 3 stub entries.
@@ -526,7 +526,7 @@ namespace NGConfigTabContent
             DOMScannerObj.DecodeImageConfiguration.SetSelectedBarcodes(returnCodeTypes);
             foreach (DecodeImageType type in DOMScannerObj.DecodeImageConfiguration.SelectedDecodeImageCodes)
             {
-                sbCode23.Append(type.ID).Append(" ");
+                sbCodes.Append(type.ID).Append(" ");
             }
 
             if (countOfStubs > 0)
@@ -535,10 +535,10 @@ namespace NGConfigTabContent
                 {
                     // Each stub adds the same fixed token pair followed by a space. The trailing
                     // space is removed by Trim at the caller.
-                    sbCode23.Append("0x1f 0x4e ");
+                    sbCodes.Append("0x1f 0x4e ");
                 }
             }
-            return sbCode23.ToString();
+            return sbCodes.ToString();
         }
 
         private void SyncWithSearchBar(NGDynamicRoutedEventArgs arguments)
@@ -566,11 +566,11 @@ namespace NGConfigTabContent
                     if (DOMScannerObj.RawParameterDictionary[arguments.ParamID].CurrentValue !=
                         DOMScannerObj.RawParameterDictionary[arguments.ParamID].DefaultValue)
                     {
-                        List<string> cableAndBeeper = ConfigurationParser.AddCableTab(arguments.ParamID);
+                        List<string> cableTab = ConfigurationParser.AddCableTab(arguments.ParamID);
 
                         // AddCableTab yields at least two entries. [0] and [1] go to cable
                         // selection, and [1] also identifies the tab to disable below.
-                        if (cableAndBeeper != null && cableAndBeeper.Count >= 2)
+                        if (cableTab != null && cableTab.Count >= 2)
                         {
                             //Move this cable to be hooked up in UI.
                             if (!IsCableScreenLoaded())
@@ -585,7 +585,7 @@ namespace NGConfigTabContent
                             // A cable added here is undone like one added on the cable screen.
                             if (null == _ConfiguredCablesBackup)
                                 BackCableSettings();
-                            CableBasicContent.ucCableSelector.ucNGCableCombo_SelectCable(cableAndBeeper[0], cableAndBeeper[1], true);
+                            CableBasicContent.ucCableSelector.ucNGCableCombo_SelectCable(cableTab[0], cableTab[1], true);
 
                             // Tab limit reached: the flag makes this branch run once. The
                             // parameter is reverted to its previous value, both views are
@@ -607,7 +607,7 @@ namespace NGConfigTabContent
                             }
                             // Within the limit the flag is cleared for the next search change.
                             CableBasicContent.ucCableSelector.SetSearchMaxTabStatus(false);
-                            CableBasicContent.ucCableSelector.DisableSelectedCableTabInternal(cableAndBeeper[1]);
+                            CableBasicContent.ucCableSelector.DisableSelectedCableTabInternal(cableTab[1]);
                         }
                     }
                     Changes = null;
@@ -829,10 +829,10 @@ namespace NGConfigTabContent
 
         private void ShowScanToneError(string title, string text)
         {
-            MessageDialog messageSaveCurrent = new MessageDialog();
-            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.SCANTONE_ERROR, title, text);
-            messageSaveCurrent.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
-            messageSaveCurrent.ShowDialog();
+            MessageDialog scanToneError = new MessageDialog();
+            scanToneError.SetMessageDialogType(GlobalEnumerations.MessageDialogType.SCANTONE_ERROR, title, text);
+            scanToneError.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
+            scanToneError.ShowDialog();
         }
 
         private void PreferredSymbolSettings(NGDynamicRoutedEventArgs arguments)
@@ -965,10 +965,10 @@ namespace NGConfigTabContent
 
         private void ShowPSMemoryExceedDialog(MDFGlobalData globalData)
         {
-            MessageDialog messageSaveCurrent = new MessageDialog();
-            messageSaveCurrent.SetMessageDialogType(GlobalEnumerations.MessageDialogType.PREFERRED_SYMBOL_MEMORY_EXCEED, DOMScannerObj.MDFParameterCat.Memory.ToString());
-            messageSaveCurrent.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
-            messageSaveCurrent.ShowDialog();
+            MessageDialog memoryExceededMessage = new MessageDialog();
+            memoryExceededMessage.SetMessageDialogType(GlobalEnumerations.MessageDialogType.PREFERRED_SYMBOL_MEMORY_EXCEED, DOMScannerObj.MDFParameterCat.Memory.ToString());
+            memoryExceededMessage.Owner = (ApplicationManager.GetManager().MainWindowObject as Window);
+            memoryExceededMessage.ShowDialog();
         }
 
         private void UndoChanges()
@@ -1074,14 +1074,14 @@ namespace NGConfigTabContent
             switch (ConfigScreenToShow)
             {
                 case GlobalEnumerations.ConfigurationGenericActions.CABLE_BASIC:
-                    List<string> cableAndBeeper = ConfigurationParser.AddCableTab(elementID);
-                    if (cableAndBeeper != null && cableAndBeeper.Count >= 2)
+                    List<string> cableTab = ConfigurationParser.AddCableTab(elementID);
+                    if (cableTab != null && cableTab.Count >= 2)
                     {
                         ucConfigSummary.RaiseCategoryClickEvent(GlobalEnumerations.ConfigurationGenericActions.CABLE_BASIC, elementMainCat);
                         //Move this cable to be hooked up in UI.
                         if (CableBasicContent != null)
                         {
-                            CableBasicContent.ucCableSelector.ucNGCableCombo_SelectCable(cableAndBeeper[0], cableAndBeeper[1], false);
+                            CableBasicContent.ucCableSelector.ucNGCableCombo_SelectCable(cableTab[0], cableTab[1], false);
                             CableBasicContent.ucCableSelector.BringElementToView(ConfigElementTypeToShow, elementID);
                         }
                     }
@@ -1847,8 +1847,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.CABLE_BASIC] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 ShowConfigItemContent(config);
                                 BackwardAutoScrolling(ucConfigSummary.FullContent[config]);
                             }
@@ -1860,8 +1860,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.BAR_CODES] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 ShowConfigItemContent(config);
                                 BackwardAutoScrolling(ucConfigSummary.FullContent[config]);
                             }
@@ -1874,8 +1874,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 ShowConfigItemContent(config);
                                 BackwardAutoScrolling(ucConfigSummary.FullContent[config]);
                             }
@@ -1891,8 +1891,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 ShowConfigItemContent(config);
                                 BackwardAutoScrolling(ucConfigSummary.FullContent[config]);
                             }
@@ -1906,8 +1906,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 ShowConfigItemContent(config);
                                 BackwardAutoScrolling(ucConfigSummary.FullContent[config]);
                             }
@@ -1948,8 +1948,8 @@ namespace NGConfigTabContent
                             {
                                 if (ucConfigSummary.FullContent.ContainsValue(dynamicitem.Key - 1))
                                 {
-                                    KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == dynamicitem.Key - 1);
-                                    GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                    KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == dynamicitem.Key - 1);
+                                    GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                     if (config == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA)
                                     {
                                         ShowConfigItemContent(ChooseModifyDataTargetScreen());
@@ -1997,8 +1997,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.GENERAL] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 if (config == GlobalEnumerations.ConfigurationGenericActions.MODIFY_DATA)
                                 {
                                     ShowConfigItemContent(ChooseModifyDataTargetScreen());
@@ -2018,8 +2018,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.CONFIG_OPTIONS] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 ShowConfigItemContent(config);
                                 BackwardAutoScrolling(ucConfigSummary.FullContent[config]);
                             }
@@ -2031,8 +2031,8 @@ namespace NGConfigTabContent
                             int PrevItemIndex = ucConfigSummary.FullContent[GlobalEnumerations.ConfigurationGenericActions.LOAD_PRINT_SETTINGS] - 1;
                             if (PrevItemIndex >= 0)
                             {
-                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> NextItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
-                                GlobalEnumerations.ConfigurationGenericActions config = NextItem.Key;
+                                KeyValuePair<GlobalEnumerations.ConfigurationGenericActions, int> PrevItem = ucConfigSummary.FullContent.FirstOrDefault(x => x.Value == PrevItemIndex);
+                                GlobalEnumerations.ConfigurationGenericActions config = PrevItem.Key;
                                 ShowConfigItemContent(config);
                                 BackwardAutoScrolling(ucConfigSummary.FullContent[config]);
                             }
