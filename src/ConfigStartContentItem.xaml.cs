@@ -184,39 +184,39 @@ namespace NGConfigTabContent
                     {
                         if (pGroup.Name.ToUpper().Equals("IMAGING"))
                         {
-                            NGConfigScannerParameterPanel scannerParam8 = new NGConfigScannerParameterPanel();
-                            scannerParam8.SetTextValues(NGConfigTabContent.Properties.NGConfigTabContentRes.Imaging,
+                            NGConfigScannerParameterPanel imagingPanel = new NGConfigScannerParameterPanel();
+                            imagingPanel.SetTextValues(NGConfigTabContent.Properties.NGConfigTabContentRes.Imaging,
                                                         NGConfigTabContent.Properties.NGConfigTabContentRes.FactoryDefaultSettin_Message,
                                                         NGConfigTabContent.Properties.NGConfigTabContentRes.ImagingSettingsLikeI_Message);
-                            this.lvSummaryList.Items.Add(scannerParam8);
+                            this.lvSummaryList.Items.Add(imagingPanel);
 
                             // The list index is stored as the key. The index is only valid while
                             // the list order stays as it was built, and nothing is ever removed
                             // from the list.
-                            DynamicContent.Add(lvSummaryList.Items.IndexOf(scannerParam8), scannerParam8.GetHashCode());
-                            scannerParam8 = null;
+                            DynamicContent.Add(lvSummaryList.Items.IndexOf(imagingPanel), imagingPanel.GetHashCode());
+                            imagingPanel = null;
                         }
                         else if (pGroup.Name.ToUpper().Equals("BLUETOOTH"))
                         {
-                            NGConfigScannerParameterPanel scannerParam9 = new NGConfigScannerParameterPanel();
-                            scannerParam9.SetTextValues(NGConfigTabContent.Properties.NGConfigTabContentRes.WirelessBluetooth,
+                            NGConfigScannerParameterPanel bluetoothPanel = new NGConfigScannerParameterPanel();
+                            bluetoothPanel.SetTextValues(NGConfigTabContent.Properties.NGConfigTabContentRes.WirelessBluetooth,
                                                         NGConfigTabContent.Properties.NGConfigTabContentRes.FactoryDefaultSettin_Message,
                                                         NGConfigTabContent.Properties.NGConfigTabContentRes.SettingsLikeRadioCha_Message);
-                            this.lvSummaryList.Items.Add(scannerParam9);
+                            this.lvSummaryList.Items.Add(bluetoothPanel);
 
-                            DynamicContent.Add(lvSummaryList.Items.IndexOf(scannerParam9), scannerParam9.GetHashCode());
-                            scannerParam9 = null;
+                            DynamicContent.Add(lvSummaryList.Items.IndexOf(bluetoothPanel), bluetoothPanel.GetHashCode());
+                            bluetoothPanel = null;
                         }
                         else
                         {
-                            NGConfigScannerParameterPanel scannerParam11 = new NGConfigScannerParameterPanel();
-                            scannerParam11.SetTextValues(pGroup.Title,
+                            NGConfigScannerParameterPanel groupPanel = new NGConfigScannerParameterPanel();
+                            groupPanel.SetTextValues(pGroup.Title,
                                                          NGConfigTabContent.Properties.NGConfigTabContentRes.FactoryDefaultSettin_Message,
                                                          pGroup.Description);
-                            this.lvSummaryList.Items.Add(scannerParam11);
+                            this.lvSummaryList.Items.Add(groupPanel);
 
-                            DynamicContent.Add(lvSummaryList.Items.IndexOf(scannerParam11), scannerParam11.GetHashCode());
-                            scannerParam11 = null;
+                            DynamicContent.Add(lvSummaryList.Items.IndexOf(groupPanel), groupPanel.GetHashCode());
+                            groupPanel = null;
                         }
                     }
                 }
@@ -526,20 +526,20 @@ namespace NGConfigTabContent
 
             if (DOMScannerObj.RawParameterDictionary.ContainsKey("135"))
             {
-                String isDefaultStateCab = DOMScannerObj.RawParameterDictionary["135"].DefaultValue.Value;
+                String defaultStateCab = DOMScannerObj.RawParameterDictionary["135"].DefaultValue.Value;
                 String actualStateCab = DOMScannerObj.RawParameterDictionary["135"].CurrentValue.Value;
 
                 // Both values are normalised with FillBuffer before they are compared, so the
                 // comparison is made on the same form of each value.
-                isDefaultStateCab = NGApplicationManager.ApplicationManager.GetManager().FillBuffer(isDefaultStateCab);
+                defaultStateCab = NGApplicationManager.ApplicationManager.GetManager().FillBuffer(defaultStateCab);
                 actualStateCab = NGApplicationManager.ApplicationManager.GetManager().FillBuffer(actualStateCab);
 
-                Dictionary<String, List<String>> def = NGApplicationManager.ApplicationManager.GetManager().AddDefaultCables(isDefaultStateCab, DOMScannerObj);
+                Dictionary<String, List<String>> def = NGApplicationManager.ApplicationManager.GetManager().AddDefaultCables(defaultStateCab, DOMScannerObj);
 
                 // The cable setting counts as factory default only when the filled current value
                 // of parameter "135" equals its filled default value. If the key is missing, the
                 // result is false.
-                result = (isDefaultStateCab == actualStateCab) ? true : false;
+                result = (defaultStateCab == actualStateCab) ? true : false;
 
                 // When at default, configured cable slots are overwritten in place with the
                 // default cable names in key order, with trailing nulls trimmed. Only indexes that
