@@ -302,7 +302,7 @@ namespace NGConfigTabContent
                     // set, even if the group's own variation count is zero.
                     if (DOMScannerObj.ConfiguredCables.EqualSortedDict(DOMScannerObj.DefaultCables))
                     {
-                        this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.Cables, (pGroup.VariationFromDefault != 0 ? false : true), pGroup.Title);
+                        this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.Cables, (pGroup.VariationFromDefault == 0), pGroup.Title);
                     }
                     else
                     {
@@ -315,23 +315,23 @@ namespace NGConfigTabContent
                     // because it can change VariationFromDefault.
                     UpdatePSVariationFromDefault();
 
-                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.Symbologies, (pGroup.VariationFromDefault != 0 ? false : true), pGroup.Title);
+                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.Symbologies, (pGroup.VariationFromDefault == 0), pGroup.Title);
                 }
                 else if (pGroup.CategoryName.ToUpper() == "GENERAL")
                 {
-                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.General, (pGroup.VariationFromDefault != 0 ? false : true), pGroup.Title);
+                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.General, (pGroup.VariationFromDefault == 0), pGroup.Title);
                 }
                 else if (pGroup.CategoryName.ToUpper() == "IMAGING")
                 {
-                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.DynamicGroup, (pGroup.VariationFromDefault != 0 ? false : true), NGConfigTabContent.Properties.NGConfigTabContentRes.Imaging);
+                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.DynamicGroup, (pGroup.VariationFromDefault == 0), NGConfigTabContent.Properties.NGConfigTabContentRes.Imaging);
                 }
                 else if (pGroup.CategoryName.ToUpper() == "BLUETOOTH")
                 {
-                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.DynamicGroup, (pGroup.VariationFromDefault != 0 ? false : true), NGConfigTabContent.Properties.NGConfigTabContentRes.WirelessBluetooth);
+                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.DynamicGroup, (pGroup.VariationFromDefault == 0), NGConfigTabContent.Properties.NGConfigTabContentRes.WirelessBluetooth);
                 }
                 else
                 {//Any other group
-                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.DynamicGroup, (pGroup.VariationFromDefault != 0 ? false : true), pGroup.Title);
+                    this.SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.DynamicGroup, (pGroup.VariationFromDefault == 0), pGroup.Title);
                 }
             }
 
@@ -539,7 +539,7 @@ namespace NGConfigTabContent
                 // The cable setting counts as factory default only when the filled current value
                 // of parameter "135" equals its filled default value. If the key is missing, the
                 // result is false.
-                result = (defaultStateCab == actualStateCab) ? true : false;
+                result = defaultStateCab == actualStateCab;
 
                 // When at default, configured cable slots are overwritten in place with the
                 // default cable names in key order, with trailing nulls trimmed. Only indexes that
