@@ -150,8 +150,7 @@ namespace NGConfigTabContent
             else if (_scannerPluginVersionList.Where(s => s.Value.IsAvailable == false).Count() == 1)
             {
                 // Exactly one missing version exists here, so First cannot throw.
-                ScannerPlugInVersion planedPluginVersion = _scannerPluginVersionList.Values.First(s => s.IsAvailable == false);
-                cfuinfo.PluginVersion = planedPluginVersion;
+                cfuinfo.PluginVersion = _scannerPluginVersionList.Values.First(s => s.IsAvailable == false);
                 cfuinfo.UpdateType = GlobalEnumerations.CheckForUpdatesType.PLUGINVERSION_ONLY;
             }
             else
