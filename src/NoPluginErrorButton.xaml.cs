@@ -89,14 +89,14 @@ namespace NGConfigTabContent
         {
             if (_CurrentPlugin == null)
                 return;
-            System.Windows.Media.Imaging.BitmapImage imgTorlalio = new System.Windows.Media.Imaging.BitmapImage();
+            System.Windows.Media.Imaging.BitmapImage picture = new System.Windows.Media.Imaging.BitmapImage();
 
-            imgTorlalio.BeginInit();
+            picture.BeginInit();
 
             // Picture must be an absolute URI string, or the Uri constructor throws.
-            imgTorlalio.UriSource = new Uri(_CurrentPlugin.Picture);
-            imgTorlalio.EndInit();
-            imgPicture.Source = imgTorlalio;
+            picture.UriSource = new Uri(_CurrentPlugin.Picture);
+            picture.EndInit();
+            imgPicture.Source = picture;
 
             tbkHeader.Text = _CurrentPlugin.FullName;
             // A blank or whitespace description gives no tooltip instead of an empty one.

@@ -72,14 +72,14 @@ namespace NGConfigTabContent
 
         private void InitializeErrorButton()
         {
-            System.Windows.Media.Imaging.BitmapImage imgTorlalio = new System.Windows.Media.Imaging.BitmapImage();
+            System.Windows.Media.Imaging.BitmapImage picture = new System.Windows.Media.Imaging.BitmapImage();
 
-            imgTorlalio.BeginInit();
+            picture.BeginInit();
 
             // Picture must be an absolute URI string, or construction fails here.
-            imgTorlalio.UriSource = new Uri(_CurrentPlugin.Picture);
-            imgTorlalio.EndInit();
-            imgPictureNoPlugin.Source = imgTorlalio;
+            picture.UriSource = new Uri(_CurrentPlugin.Picture);
+            picture.EndInit();
+            imgPictureNoPlugin.Source = picture;
         }
 
         #endregion
