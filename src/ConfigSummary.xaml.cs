@@ -458,11 +458,11 @@ namespace NGConfigTabContent
                 if (retValue)
                 {
                     int index = 0;
-                    foreach (string cableItemIndex in cableCache.Keys)
+                    foreach (string cableName in cableCache.Keys)
                     {
                         if(DOMScannerObj.ConfiguredCables.ContainsKey(index))
                         {
-                            DOMScannerObj.ConfiguredCables[index] = cableItemIndex.Trim('\0');
+                            DOMScannerObj.ConfiguredCables[index] = cableName.Trim('\0');
                         }
                         index++;
                     }
@@ -760,14 +760,14 @@ namespace NGConfigTabContent
                 _CableConn.subItems(null, false);
                 foreach (string sItem in Items)
                 {
-                    TextBlock retVal = new TextBlock();
-                    retVal.Width = Double.NaN;
-                    retVal.Height = Double.NaN;
-                    retVal.HorizontalAlignment = HorizontalAlignment.Left;
-                    retVal.HorizontalAlignment = HorizontalAlignment.Stretch;
-                    retVal.Margin = new Thickness(0);
-                    retVal.Text = sItem;
-                    _CableConn.subItems(retVal, true);
+                    TextBlock subItem = new TextBlock();
+                    subItem.Width = Double.NaN;
+                    subItem.Height = Double.NaN;
+                    subItem.HorizontalAlignment = HorizontalAlignment.Left;
+                    subItem.HorizontalAlignment = HorizontalAlignment.Stretch;
+                    subItem.Margin = new Thickness(0);
+                    subItem.Text = sItem;
+                    _CableConn.subItems(subItem, true);
                     iLoop++;
                 }
 
@@ -1205,18 +1205,18 @@ namespace NGConfigTabContent
                     {
                         if (Group.Name.ToUpper().Equals("IMAGING"))
                         {
-                            NGScannerParameterPanel scannerParamWireless = new NGScannerParameterPanel();
-                            scannerParamWireless.Name = "cnfgtbCtrl_Imaging";
-                            scannerParamWireless.btnChangeBarcode.Name = "cnfgbtnCtrl_Imaging";
-                            scannerParamWireless.Tag = "IMAGING";
-                            scannerParamWireless.SetTextValues(Properties.NGConfigTabContentRes.Imaging, Properties.NGConfigTabContentRes.FactoryDefaultSettin_Message, Properties.NGConfigTabContentRes.ImagingSettingsLikeI_Message);
-                            spList.Children.Add(scannerParamWireless);
+                            NGScannerParameterPanel scannerParamImaging = new NGScannerParameterPanel();
+                            scannerParamImaging.Name = "cnfgtbCtrl_Imaging";
+                            scannerParamImaging.btnChangeBarcode.Name = "cnfgbtnCtrl_Imaging";
+                            scannerParamImaging.Tag = "IMAGING";
+                            scannerParamImaging.SetTextValues(Properties.NGConfigTabContentRes.Imaging, Properties.NGConfigTabContentRes.FactoryDefaultSettin_Message, Properties.NGConfigTabContentRes.ImagingSettingsLikeI_Message);
+                            spList.Children.Add(scannerParamImaging);
                             // The key is the panel's position in spList and the value is the
                             // panel's hash code. Other methods cast spList.Children[key] straight
                             // to NGScannerParameterPanel, so every key must point at a parameter
                             // panel.
-                            DynamicContent.Add(spList.Children.IndexOf(scannerParamWireless), scannerParamWireless.GetHashCode());
-                            scannerParamWireless = null;
+                            DynamicContent.Add(spList.Children.IndexOf(scannerParamImaging), scannerParamImaging.GetHashCode());
+                            scannerParamImaging = null;
                         }
                         else if (Group.Name.ToUpper().Equals("BLUETOOTH"))
                         {
