@@ -1052,7 +1052,7 @@ namespace NGConfigTabContent
                 if (GroupInfo.CategoryName.ToUpper() == "CABLE")
                 {
                     if (DOMScannerObj.ConfiguredCables.EqualSortedDict(DOMScannerObj.DefaultCables) == true)
-                        SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.CABLECONNECTIONSLINECLICK, (GroupInfo.VariationFromDefault == 0) ? true : false, GroupInfo.Title);
+                        SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.CABLECONNECTIONSLINECLICK, (GroupInfo.VariationFromDefault == 0), GroupInfo.Title);
                     else
                         SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.CABLECONNECTIONSLINECLICK, false, GroupInfo.Title);
                 }
@@ -1065,22 +1065,22 @@ namespace NGConfigTabContent
                 }
                 else if (GroupInfo.CategoryName.ToUpper() == "GENERAL")
                 {
-                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.GENERALLINECLICK, (GroupInfo.VariationFromDefault == 0) ? true : false, GroupInfo.Title);
+                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.GENERALLINECLICK, (GroupInfo.VariationFromDefault == 0), GroupInfo.Title);
                 }
                 else if (GroupInfo.CategoryName.ToUpper() == "IMAGING")
                 {
                     // Imaging and Bluetooth panels are matched by their resource titles, because
                     // SetFactoryDefaultsState finds dynamic panels by the title shown on the
                     // panel.
-                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.FACTORYDEFAULTLASERONLINECLICK, (GroupInfo.VariationFromDefault == 0) ? true : false, Properties.NGConfigTabContentRes.Imaging);
+                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.FACTORYDEFAULTLASERONLINECLICK, (GroupInfo.VariationFromDefault == 0), Properties.NGConfigTabContentRes.Imaging);
                 }
                 else if (GroupInfo.CategoryName.ToUpper() == "BLUETOOTH")
                 {
-                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.FACTORYDEFAULTLASERONLINECLICK, (GroupInfo.VariationFromDefault == 0) ? true : false, Properties.NGConfigTabContentRes.WirelessBluetooth);
+                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.FACTORYDEFAULTLASERONLINECLICK, (GroupInfo.VariationFromDefault == 0), Properties.NGConfigTabContentRes.WirelessBluetooth);
                 }
                 else
                 {
-                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.FACTORYDEFAULTLASERONLINECLICK, (GroupInfo.VariationFromDefault == 0) ? true : false, GroupInfo.Title);
+                    SetFactoryDefaultsState(GlobalEnumerations.ConfigurationGenericActions.FACTORYDEFAULTLASERONLINECLICK, (GroupInfo.VariationFromDefault == 0), GroupInfo.Title);
                 }
             }
             UpdateNameNotes();
