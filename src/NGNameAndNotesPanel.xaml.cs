@@ -119,22 +119,20 @@ namespace NGConfigTabContent
                     if (Notes.Contains("\r\n"))
                     {
                         int linecount = 0;
-                        string finallinecountOneProfile = "";
+                        string shortenedNotes = "";
                         string[] delimiter = { "\r\n" };
-                        string[] linecountOneProfile = Notes.Split(delimiter, StringSplitOptions.None);
+                        string[] noteLines = Notes.Split(delimiter, StringSplitOptions.None);
                         List<string> allsections = new List<string>();
 
-                        foreach (string value in linecountOneProfile)
+                        foreach (string value in noteLines)
                         {
                             // A line longer than 35 characters is split only once. For example, a
                             // 100-character line becomes 35 + 65, and the second part is not split
                             // again.
                             if (value.Length > 35)
                             {
-                                string input1 = value.Substring(0, 35);
-                                string input2 = value.Substring(35);
-                                allsections.Add(input1);
-                                allsections.Add(input2);
+                                allsections.Add(value.Substring(0, 35));
+                                allsections.Add(value.Substring(35));
 
                             }
                             else
@@ -153,10 +151,10 @@ namespace NGConfigTabContent
                             {
                                 if (linecount >= 3)
                                     break;
-                                finallinecountOneProfile += value + Environment.NewLine;
+                                shortenedNotes += value + Environment.NewLine;
                                 linecount++;
                             }
-                            spnNotes.Text = finallinecountOneProfile;
+                            spnNotes.Text = shortenedNotes;
                             spnNotes.ToolTip = Notes;
                             return;
                         }
