@@ -122,20 +122,20 @@ namespace NGConfigTabContent
             // A title that contains more than one category name goes to the earliest branch in
             // this chain. A title that matches none is sent on as a dynamic item, with the raw
             // title as its menu name.
-            string FirstInline = tbkBarCodesLabel.Text;
+            string title = tbkBarCodesLabel.Text;
 
-            if (FirstInline.Contains(NGConfigTabContentRes.Symbologies))
+            if (title.Contains(NGConfigTabContentRes.Symbologies))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.Symbologies);
-            else if (FirstInline.Contains(NGConfigTabContentRes.ModifyData))
+            else if (title.Contains(NGConfigTabContentRes.ModifyData))
                 RaiseChangeItemEventMD(GlobalEnumerations.ConfigurationGenericActions.ModifyData);
-            else if (FirstInline.Contains(NGConfigTabContentRes.General))
+            else if (title.Contains(NGConfigTabContentRes.General))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.DeviceDefaults);
-            else if (FirstInline.Contains(NGConfigTabContentRes.PrintingOptions))
+            else if (title.Contains(NGConfigTabContentRes.PrintingOptions))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.PrintingSettings);
-            else if (FirstInline.Contains(NGConfigTabContentRes.LoadAndPrint))
+            else if (title.Contains(NGConfigTabContentRes.LoadAndPrint))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.LoadActions);
             else
-                RaiseChangeItemEventDynamic(GlobalEnumerations.ConfigurationGenericActions.DynamicItem, FirstInline);
+                RaiseChangeItemEventDynamic(GlobalEnumerations.ConfigurationGenericActions.DynamicItem, title);
 
             
         }
@@ -144,12 +144,12 @@ namespace NGConfigTabContent
         /// Raises this panel's own bubbling event, which carries both the action and the title
         /// text. The host can then tell apart dynamic categories that share the DynamicItem action.
         /// </summary>
-        private void RaiseChangeItemEventDynamic(GlobalEnumerations.ConfigurationGenericActions AreaChoice, string FirstInline)
+        private void RaiseChangeItemEventDynamic(GlobalEnumerations.ConfigurationGenericActions AreaChoice, string title)
         {
             NGConfigSummaryDynamicRoutedEventArgs DynamicItemChoiceEventArgs = new NGConfigSummaryDynamicRoutedEventArgs();
 
             DynamicItemChoiceEventArgs.ChangeItem = AreaChoice;
-            DynamicItemChoiceEventArgs.MenuName = FirstInline;
+            DynamicItemChoiceEventArgs.MenuName = title;
             DynamicItemChoiceEventArgs.RoutedEvent = ChangeDynamicItemSelectedEvent;
             DynamicItemChoiceEventArgs.Source = this;
 
@@ -202,29 +202,28 @@ namespace NGConfigTabContent
         /// </summary>
         private void spBarCodes_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            int count = e.ClickCount;
-            if (count > 1)
+            if (e.ClickCount > 1)
             {
                 e.Handled = true;
                 return;
             }
             // This branch chain must stay in step with btnChangeBarcode_Click_1; both map the
             // title to the same actions.
-            string FirstInline = tbkBarCodesLabel.Text;
+            string title = tbkBarCodesLabel.Text;
 
 
-            if (FirstInline.Contains(NGConfigTabContentRes.Symbologies))
+            if (title.Contains(NGConfigTabContentRes.Symbologies))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.Symbologies);
-            else if (FirstInline.Contains(NGConfigTabContentRes.ModifyData))
+            else if (title.Contains(NGConfigTabContentRes.ModifyData))
                 RaiseChangeItemEventMD(GlobalEnumerations.ConfigurationGenericActions.ModifyData);
-            else if (FirstInline.Contains(NGConfigTabContentRes.General))
+            else if (title.Contains(NGConfigTabContentRes.General))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.DeviceDefaults);
-            else if (FirstInline.Contains(NGConfigTabContentRes.PrintingOptions))
+            else if (title.Contains(NGConfigTabContentRes.PrintingOptions))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.PrintingSettings);
-            else if (FirstInline.Contains(NGConfigTabContentRes.LoadAndPrint))
+            else if (title.Contains(NGConfigTabContentRes.LoadAndPrint))
                 RaiseChangeItemEvent(GlobalEnumerations.ConfigurationGenericActions.LoadActions);
             else
-                RaiseChangeItemEventDynamic(GlobalEnumerations.ConfigurationGenericActions.DynamicItem,FirstInline);
+                RaiseChangeItemEventDynamic(GlobalEnumerations.ConfigurationGenericActions.DynamicItem,title);
             
 
         }
