@@ -139,12 +139,12 @@ namespace NGConfigTabContent
                         {
                             // The index is copied before the Remove below. That Remove re-enters
                             // this handler and overwrites removedIndex.
-                            int removedIndex1 = removedIndex;
+                            int restoreIndex = removedIndex;
                             removedFieldValue = string.Empty;
                             selecedFields.Remove(newParsingField);
                             removedFieldValue = string.Empty;
                             selfFieldAdded = true;
-                            selecedFields.Insert(removedIndex1, newParsingField);
+                            selecedFields.Insert(restoreIndex, newParsingField);
                             selfFieldAdded = false;
                             removedIndex = -1;
                         }
@@ -332,9 +332,9 @@ namespace NGConfigTabContent
                     // "ASSA".
                     for (int j = 0; j < inputFields.Count - 1; j++)
                     {
-                        int i1 = inputFields.ElementAtOrDefault(j).Key;
-                        int i2 = inputFields.ElementAtOrDefault(j + 1).Key;
-                        serializedString = GetSerializedString(i1, i2);
+                        int leftAnchorIndex = inputFields.ElementAtOrDefault(j).Key;
+                        int rightAnchorIndex = inputFields.ElementAtOrDefault(j + 1).Key;
+                        serializedString = GetSerializedString(leftAnchorIndex, rightAnchorIndex);
                         if (!string.IsNullOrEmpty(serializedString))
                         {
                             if (!regex2.IsMatch(serializedString) || !regex3.IsMatch(serializedString))
@@ -344,10 +344,10 @@ namespace NGConfigTabContent
                         }
                     }
 
-                    // When the first field is itself an anchor, n1 is 0 and the span is just "A",
+                    // When the first field is itself an anchor, firstAnchorIndex is 0 and the span is just "A",
                     // which regex1 accepts.
-                    int n1 = inputFields.First().Key;
-                    serializedString = GetSerializedString(0, n1);
+                    int firstAnchorIndex = inputFields.First().Key;
+                    serializedString = GetSerializedString(0, firstAnchorIndex);
                     if (!string.IsNullOrEmpty(serializedString))
                     {
                         if (!regex1.IsMatch(serializedString))
@@ -356,10 +356,10 @@ namespace NGConfigTabContent
                         }
                     }
 
-                    int n2 = inputFields.Last().Key;
+                    int lastAnchorIndex = inputFields.Last().Key;
                     // Runs to the end of the whole list, so pauses and separators after the last
                     // anchor are checked here.
-                    serializedString = GetSerializedString(n2, selecedFields.Count - 1);
+                    serializedString = GetSerializedString(lastAnchorIndex, selecedFields.Count - 1);
                     if (!string.IsNullOrEmpty(serializedString))
                     {
                         if (!regex4.IsMatch(serializedString))
@@ -796,7 +796,7 @@ namespace NGConfigTabContent
         {
             if (parent == null) return null;
 
-            T childType = null;
+            T foundChild = null;
 
             int count = VisualTreeHelper.GetChildrenCount(parent);
             for (int i = 0; i < count; i++)
@@ -804,19 +804,19 @@ namespace NGConfigTabContent
                 DependencyObject child = VisualTreeHelper.GetChild(parent, i);
                 if (child as T == null)
                 {
-                    childType = FindChild<T>(child);
-                    if (childType == null)
+                    foundChild = FindChild<T>(child);
+                    if (foundChild == null)
                         continue;
                     else
                         break;
                 }
                 else
                 {
-                    childType = (T)child;
+                    foundChild = (T)child;
                     break;
                 }
             }
-            return childType;
+            return foundChild;
         }
 
         #endregion
