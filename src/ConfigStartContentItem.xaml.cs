@@ -524,10 +524,10 @@ namespace NGConfigTabContent
         {
             bool result = false;
 
-            if (DOMScannerObj.RawParameterDictionary.ContainsKey("135"))
+            if (DOMScannerObj.RawParameterDictionary.ContainsKey(Scanner.CableParameter))
             {
-                String defaultStateCab = DOMScannerObj.RawParameterDictionary["135"].DefaultValue.Value;
-                String actualStateCab = DOMScannerObj.RawParameterDictionary["135"].CurrentValue.Value;
+                String defaultStateCab = DOMScannerObj.RawParameterDictionary[Scanner.CableParameter].DefaultValue.Value;
+                String actualStateCab = DOMScannerObj.RawParameterDictionary[Scanner.CableParameter].CurrentValue.Value;
 
                 // Both values are normalised with FillBuffer before they are compared, so the
                 // comparison is made on the same form of each value.

@@ -440,10 +440,10 @@ namespace NGConfigTabContent
         {
             bool retValue = false;
 
-            if (DOMScannerObj.RawParameterDictionary.ContainsKey("135"))
+            if (DOMScannerObj.RawParameterDictionary.ContainsKey(Scanner.CableParameter))
             {
-                string sDef = DOMScannerObj.RawParameterDictionary["135"].DefaultValue.Value;
-                string sCur = DOMScannerObj.RawParameterDictionary["135"].CurrentValue.Value;
+                string sDef = DOMScannerObj.RawParameterDictionary[Scanner.CableParameter].DefaultValue.Value;
+                string sCur = DOMScannerObj.RawParameterDictionary[Scanner.CableParameter].CurrentValue.Value;
 
                 sDef = ApplicationManager.GetManager().FillBuffer(sDef);
                 sCur = ApplicationManager.GetManager().FillBuffer(sCur);
