@@ -445,7 +445,7 @@ namespace NGConfigTabContent
 				ShowRuleCard();
 				if (lsRules.SelectedIndex >= 0)
 				{
-					// Moving back to _IndexLeaving, as line 419 does when the user cancels, goes
+					// Moving back to _IndexLeaving, as the branch below does when the user cancels, goes
 					// to the else branch and reloads the card without prompting again.
 					if (_IndexLeaving != lsRules.SelectedIndex)
 					{

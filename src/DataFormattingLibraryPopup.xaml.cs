@@ -35,14 +35,14 @@ namespace NGConfigTabContent {
         }
         
         private void GenerateEventHandlers() {
-            this.Loaded += new RoutedEventHandler(DataFormattinLibrary_Loaded);
+            this.Loaded += new RoutedEventHandler(DataFormattingLibraryPopup_Loaded);
         }
         
         /// <summary>
         /// Header and read-only mode are set on Loaded rather than in the constructor, after the
         /// card's own template is ready.
         /// </summary>
-        private void DataFormattinLibrary_Loaded(object sender, RoutedEventArgs e) {
+        private void DataFormattingLibraryPopup_Loaded(object sender, RoutedEventArgs e) {
             ucConfigModifyDataCard.HideHeader();
             ucConfigModifyDataCard.SwitchToreadOnlyMode();
         }
