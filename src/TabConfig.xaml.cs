@@ -1381,34 +1381,34 @@ namespace NGConfigTabContent
             {
                 throw new System.ApplicationException("Critical Error");
             }
-            bool bCheckSave = false;
+            bool bCloseTab = false;
             // Any of these states closes the tab at once through the close request, so no summary
             // screen is shown for them. A newer firmware is warned of and opens on the latest plug-in.
             switch (this.DOMScannerObj.State)
             {
                 case ScannerObjectStates.InvalidConfiguration:
                     this.ShowInvalidConfiguratinError(strConfigLocation);
-                    bCheckSave = true;
+                    bCloseTab = true;
                     break;
                 case ScannerObjectStates.DeviceNotFound:
                     this.ShowConfigurationPluginNotFoundError(strConfigLocation);
-                    bCheckSave = true;
+                    bCloseTab = true;
                     break;
                 case ScannerObjectStates.ConfigFileVersionUnsupported:
                 case ScannerObjectStates.ConfigFileClassUnsupported:
                     this.ShowConfigurationReadError();
-                    bCheckSave = true;
+                    bCloseTab = true;
                     break;
                 case ScannerObjectStates.InvalidWithNewerConfigurationData:
                     ShowMessageDialog(MessageDialogType.ERROR_INVALID_CONFIGURATION_MISSING_PARAMETER, null);  //Bug 5303 - Missing Parameter ID warning popup is not showing even though an invalid config is selected
-                    bCheckSave = true;
+                    bCloseTab = true;
                     break;
                 case ScannerObjectStates.InvalidLoadedConfigurationFirmware:
                     ShowOutdatedConfigError();
                     DOMScannerObj.State = ScannerObjectStates.Valid;
                     break;
             }
-            if (bCheckSave)
+            if (bCloseTab)
             {
                 RoutedEventArgs e = new RoutedEventArgs(TabCloseRequestedEvent, this.TabGUID);
                 this.RaiseEvent(e);
