@@ -75,9 +75,9 @@ namespace NGDialogs
                 Table table = new Table { CellSpacing = 0, BorderBrush = Brushes.Gray, BorderThickness = new Thickness(0, 0, 0, 1) };
                 TableRowGroup rows = new TableRowGroup();
                 table.RowGroups.Add(rows);
-                rows.Rows.Add(TableRow(section.Columns, FontWeights.SemiBold));
+                rows.Rows.Add(BuildRow(section.Columns, FontWeights.SemiBold));
                 foreach (string[] row in section.Rows)
-                    rows.Rows.Add(TableRow(row, FontWeights.Normal));
+                    rows.Rows.Add(BuildRow(row, FontWeights.Normal));
                 document.Blocks.Add(table);
             }
             foreach (ProgrammingBarcode barcode in barcodes)
@@ -91,7 +91,7 @@ namespace NGDialogs
             return document;
         }
 
-        private static TableRow TableRow(string[] cells, FontWeight weight)
+        private static TableRow BuildRow(string[] cells, FontWeight weight)
         {
             TableRow row = new TableRow();
             foreach (string cell in cells)
